@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestBallHUD : MonoBehaviour 
+{
+	/// <summary>
+	/// The test.
+	/// </summary>
+	public BallMovingAnimation test;
+}

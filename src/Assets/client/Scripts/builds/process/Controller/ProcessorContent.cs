@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ProcessorContent : MonoBehaviour {
+		
+	public void SetContent(Product product) {
+	}
+}

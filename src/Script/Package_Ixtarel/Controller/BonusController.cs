@@ -1,0 +1,105 @@
+using UnityEngine;
+
+public class BonusController : MonoBehaviour, ITouch
+{
+	[SerializeField]
+	private Way way;
+	[SerializeField]
+	private CacheManager m_CacheCtrl;
+	[SerializeField]
+	private Camera m_Camera;
+	private BonusContainer bonusContainer;
+	private float delay = 5f;
+
+	private void Awake()
+	{
+		delay = Random.Range(5, 10);
+		if (m_CacheCtrl == null)
+		{
+			m_CacheCtrl = Global.gameCacheCtrl;
+		}
+	}
+
+	public string GetTag()
+	{
+		return "Bonus";
+	}
+
+	private void Update()
+	{
+		if (TutorialManager.Instance.IsRunningTutorial)
+		{
+			return;
+		}
+		if (Time.timeSinceLevelLoad > delay && GameTime.Now.Subtract(DataLogic.NextLoginBonus()).TotalSeconds >= 0.0)
+		{
+			LoginBonus();
+		}
+	}
+
+	private void LoginBonus()
+	{
+		DTreasure dTreasure = DataLogic.LoginBonus();
+		if (dTreasure != null)
+		{
+			if (bonusContainer == null)
+			{
+				GameObject instanceObject = m_CacheCtrl.GetInstanceObject("BonusContainer");
+				instanceObject.transform.parent = way.transform;
+				instanceObject.transform.localScale = Vector3.one;
+				instanceObject.transform.localPosition = new Vector3(1000f, 1000f, 0f);
+				bonusContainer = instanceObject.GetComponent<BonusContainer>();
+				bonusContainer.Init(way);
+				LookAtCamera component = instanceObject.GetComponent<LookAtCamera>();
+				component.SetCamera(m_Camera);
+				GameObject instanceObject2 = m_CacheCtrl.GetInstanceObject("Dog");
+				bonusContainer.SetAnimation(instanceObject2);
+			}
+			if (bonusContainer != null)
+			{
+				bonusContainer.treasure = dTreasure;
+				bonusContainer.GoIn();
+			}
+		}
+	}
+
+	public void OnTouch(GameObject go, Vector3 delta)
+	{
+		if (delta == Vector3.zero && bonusContainer != null)
+		{
+			bonusContainer.SetCollider(isActive: false);
+			UserGetBonusLogin(bonusContainer.treasure);
+		}
+	}
+
+	private void UserGetBonusLogin(DTreasure bonus)
+	{
+		bool flag = true;
+		if (bonus != null)
+		{
+			switch (bonus.item_id)
+			{
+			case 1001:
+				DataLogic.AddTicket(bonus.quantity);
+				break;
+			default:
+			{
+				int num = DataLogic.AddFood(bonus.item_id, bonus.quantity);
+				if (num == -1)
+				{
+					flag = false;
+					GamePopup.ShowFullWareHouse();
+					bonusContainer.SetCollider(isActive: true);
+				}
+				break;
+			}
+			}
+			DataLogic.UnlockSpecialWorker(DPerson.PERSON_ID_DOG);
+		}
+		if (flag)
+		{
+			GamePopup.ShowBonusLogin(bonus.item_id, bonus.quantity);
+			bonusContainer.GoOut();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using LitJson;
+
+public class DBaseTable
+{
+	public static string DATA_FULL_PATH;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+public class ProcessorDebug : MonoBehaviour
+	{	
+		[SerializeField]
+		ProcessorController pctrol;
+
+		void OnGUI()
+		{
+		}
+	}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameHUD : MonoBehaviour
+{
+    [SerializeField]
+    private LogicController logicController;
+
+    void OnGUI()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class QualityDestroy : MonoBehaviour {
+
+    void Awake() {
+        if (QualityManager.quality == Quality.Low)
+        {
+            Destroy(gameObject);
+        }
+        else {
+            Destroy(this);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SSPanelRoot3d : SSPanel {
+	public Transform root3d;
+}

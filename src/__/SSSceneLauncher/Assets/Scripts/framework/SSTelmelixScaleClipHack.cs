@@ -1,0 +1,54 @@
+using UnityEngine;
+
+// this script used to hack when aspect ratio of 5.5inch phone and 3.5 inch phone are the same
+public class SSTelmelixScaleClipHack : SSTelmelix
+{
+	
+	const float MAX_RATIO = 2.0f/3;
+	
+	bool isUpdated = false;
+	
+	public float clipWidth;
+	public float clipHeight;
+	
+	public override void UpdateTelmelix(bool isPortrait) {
+		
+		if(isUpdated) {
+			return;
+		}
+		
+		isUpdated = true;
+		
+		UIPanel panel = GetComponent<UIPanel>();
+		if(panel == null) {
+			return;
+		}
+		
+		int screenWidth = Screen.width;
+		int screenHeight = Screen.height;
+		
+		float scale = 1.0f;
+		float curRatio = (float)screenWidth/screenHeight;
+		float originalRation = SSTelmelixManager.Instance.baseWidth/SSTelmelixManager.Instance.baseHeight;
+		
+		if(curRatio > 0.6766667f) {
+			curRatio = MAX_RATIO;
+		}
+		
+		scale = curRatio/originalRation;
+		
+		float baseRatio = SSTelmelixManager.Instance.baseWidth/SSTelmelixManager.Instance.baseHeight;
+		float curRatioCheck = curRatio;
+		
+		float dif = (float)(curRatioCheck-baseRatio)/0.1f;
+		
+		float yofs = -20 * dif;
+		float yofs2 = 70 * dif;
+		float yofs3 = -83 * dif;
+		
+		panel.clipRange = new Vector4(panel.clipRange.x, panel.clipRange.y+yofs2, clipWidth * scale, panel.clipRange.w + yofs);
+		
+		Vector3 pos = this.transform.localPosition;
+		this.transform.localPosition = new Vector3(pos.x, pos.y+yofs3, pos.z);
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using com.beltelio.p31rest;
+
+public class ShareInfo
+{
+	public int type;
+	public string text;
+	public string imgPath;
+
+	public ShareInfo (int type, string text, string imgPath)
+	{
+		this.type = type;
+		this.text = text;
+		this.imgPath = imgPath;
+	}
+}
