@@ -1,0 +1,64 @@
+// Stand-in for UnityEngine.Application and its enums RuntimePlatform, SystemLanguage, NetworkReachability (engine not available here).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+		Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+		Ukrainian, Vietnamese, Unknown
+	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		// Every URL passed to OpenURL, in order (cleared by FrameRunner.Reset).
+		public static readonly List<string> OpenedURLs = new List<string>();
+
+		public static string persistentDataPath
+		{
+			get { Directory.CreateDirectory(FrameRunner.DataPath); return FrameRunner.DataPath; }
+		}
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isPlaying { get { return true; } }
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
+		public static int targetFrameRate { get; set; } = -1;
+		public static string loadedLevelName { get { return ""; } }
+
+		public static void OpenURL(string url)
+		{
+			OpenedURLs.Add(url);
+			Debug.Log("Application.OpenURL: " + url);
+		}
+
+		public static void Quit() { Debug.Log("Application.Quit"); }
+
+		// No rendering here: writes a blank 1x1 PNG where the screenshot would go.
+		public static void CaptureScreenshot(string filename)
+		{
+			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+			File.WriteAllBytes(path, new Texture2D(1, 1).EncodeToPNG());
+		}
+
+		// Scenes are not in this build.
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
+		{
+			LoadLevelAdditive(levelName);
+			return new AsyncOperation();
+		}
+		public static void LoadLevelAdditive(string levelName)
+		{
+			Debug.LogError("Scene '" + levelName + "' couldn't be loaded because it has not been added to the build settings");
+		}
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Material (engine not available here): keeps what is set on it, nothing is drawn.
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		public Texture mainTexture { get; set; }
+		public Vector2 mainTextureOffset { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+}
