@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Ginsaji2.Logic;
-using Ginsaji2.Logic.DB;
 using UnityEngine;
 
 public class AppController : MonoBehaviour

@@ -1,5 +1,3 @@
-using Ginsaji2.Logic.DB;
-using Ginsaji2.Logic;
 using UnityEngine;
 
 public class BallFlySSController : SSController 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SM;
 
 public class NotePopupData {
 	public int tab;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.beltelio.p31rest;
 
 public class ShareInfo
 {

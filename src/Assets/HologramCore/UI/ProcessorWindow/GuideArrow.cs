@@ -1,5 +1,4 @@
 using UnityEngine;
-using Hologram.Models;
 
 public class GuideArrow : MonoBehaviour
 {

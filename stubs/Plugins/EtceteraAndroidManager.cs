@@ -1,0 +1,15 @@
+// Stand-in for Prime31's EtceteraAndroidManager (the scene object that relays the device's Etcetera events).
+using System;
+using UnityEngine;
+
+public class EtceteraAndroidManager : MonoBehaviour
+{
+	public static event Action<string> notificationReceivedEvent;
+
+	// Test/host hook: the device reports a notification (its extraData).
+	public static void RaiseNotificationReceived(string extraData)
+	{
+		if (notificationReceivedEvent != null)
+			notificationReceivedEvent(extraData);
+	}
+}
