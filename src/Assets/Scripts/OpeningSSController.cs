@@ -55,7 +55,7 @@ public class OpeningSSController : SSController {
         {
             SSSceneManager.Instance.HidePopup(true);
             SSSceneManager.Instance.IsOpening = true;
-            SSSceneManager.Instance.ShowPopup("Gin_1_BonusPanel");
+            SSSceneManager.Instance.ShowPopup("Gin_1_BonusPanel", null);
         }
         else
         {

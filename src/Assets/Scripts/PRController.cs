@@ -36,7 +36,7 @@ public class PRController : SSController {
 
 	// お知らせ画面を開く
 	private void OnNewsClick() {
-		if(QualityManager.quality == Quality.LOW) {
+		if(QualityManager.quality == Quality.Low) {
 			SSSceneManager.Instance.HidePopup(true);
 		}
 
@@ -48,7 +48,7 @@ public class PRController : SSController {
 
 	// プレゼント入力パネルを開く
 	private void OnPresentClick() {
-		if(QualityManager.quality == Quality.LOW) {
+		if(QualityManager.quality == Quality.Low) {
 			SSSceneManager.Instance.HidePopup(true);
 		}
 
@@ -59,7 +59,7 @@ public class PRController : SSController {
 
 	// 招待メールを開く
 	private void OnInviteClick() {
-		if(QualityManager.quality == Quality.LOW) {
+		if(QualityManager.quality == Quality.Low) {
 			SSSceneManager.Instance.HidePopup(true);
 		}
 
@@ -70,7 +70,7 @@ public class PRController : SSController {
 
 	// 設定画面を開く
 	private void OnSettingClick() {
-		if(QualityManager.quality == Quality.LOW) {
+		if(QualityManager.quality == Quality.Low) {
 			SSSceneManager.Instance.HidePopup(true);
 		}
 

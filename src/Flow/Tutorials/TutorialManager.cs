@@ -55,7 +55,7 @@ public class TutorialManager: MonoBehaviour {
 	public void SetFinishAllTutorial() {
 		this.isRunningTutorial = false;
 		PlayerPrefs.SetInt(DONE_TUTORIAL, 1);
-		SSSceneTopManager.Instance.HidePopup(isUnload: true);
+		SSSceneTopManager.Instance.HidePopup(immediate: true);
 		AdvertiseManager.ShowBanerAdv (true);
 	}
 	
@@ -86,7 +86,7 @@ public class TutorialManager: MonoBehaviour {
 			currentState.onFinishState += this.OnFinishCurrentState;
 		} else {
 			// If all states are done.
-			SSSceneTopManager.Instance.HidePopup(isUnload:false);
+			SSSceneTopManager.Instance.HidePopup(immediate:false);
 		}
 	}
 	

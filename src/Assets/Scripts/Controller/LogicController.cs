@@ -681,8 +681,8 @@ public class LogicController : MonoBehaviour, ITouch {
         iTween.ShakeScale(AppController.Instance.GamePanel.m_WareHouse.gameObject, new Vector3(0.2f, 0.2f, 0), 0.3f);
 
         AgriProduct agri = go.GetComponent<AgriProduct>();
-        if ((agri.foodEffect == FoodEffect.X2) || (agri.foodEffect == FoodEffect.X3)) {
-            GamePanelController.Instance.CreateX2((agri.foodEffect == FoodEffect.X3));
+        if ((agri.foodEffect == FoodEffect.Effect_x2) || (agri.foodEffect == FoodEffect.Effect_x3)) {
+            GamePanelController.Instance.CreateX2((agri.foodEffect == FoodEffect.Effect_x3));
         }
 
         DestroyMeAndAnimThenCache(go);
@@ -705,8 +705,8 @@ public class LogicController : MonoBehaviour, ITouch {
 		    iTween.ShakeScale(AppController.Instance.GamePanel.m_WareHouse.gameObject, new Vector3(0.2f, 0.2f, 0), 0.3f);
 
         AgriProduct agri = go.GetComponent<AgriProduct>();
-        if ((agri.foodEffect == FoodEffect.X2) || (agri.foodEffect == FoodEffect.X3)) {
-            GamePanelController.Instance.CreateX2((agri.foodEffect == FoodEffect.X3));
+        if ((agri.foodEffect == FoodEffect.Effect_x2) || (agri.foodEffect == FoodEffect.Effect_x3)) {
+            GamePanelController.Instance.CreateX2((agri.foodEffect == FoodEffect.Effect_x3));
         }
         DestroyMeAndAnimThenCache(go);
     }

@@ -163,7 +163,7 @@ public class GamePanelController : SSController
             foreach(var info in infos)
             {
                 if(info == null)continue;
-                if(info.State == ProcessorProcessingInfo.STATE.Process || info.State == ProcessorProcessingInfo.STATE.Done)
+                if(info.State == ProcessorProcessingInfo.STATE.Progressing || info.State == ProcessorProcessingInfo.STATE.Done)
                 {
                     if(timeProcessorComplete > info.endTime)
                     {

@@ -182,7 +182,7 @@ public class ProcessorController : SSController
 			{
 				foreach (ProcessorProcessingInfo processing in processor.ProcessingInfos)
 				{
-					if (processing !=null && processing.State == ProcessorProcessingInfo.PROCESSING_STATE.IN_PROCESS && processing.endTime < time)
+					if (processing !=null && processing.State == ProcessorProcessingInfo.STATE.Progressing && processing.endTime < time)
 					{
 						time = processing.endTime;
 					}
@@ -448,7 +448,7 @@ public class ProcessorController : SSController
 		{
 			foreach (ProcessorProcessingInfo processing in processor.ProcessingInfos)
 			{
-                if (processing != null && processing.State == ProcessorProcessingInfo.PROCESSING_STATE.IN_PROCESS && processing.endTime > time)
+                if (processing != null && processing.State == ProcessorProcessingInfo.STATE.Progressing && processing.endTime > time)
                 {
 					time = processing.endTime;
 
@@ -678,7 +678,7 @@ public class ProcessorController : SSController
 		bool isLeft = personsInLeftSide.Contains (wIndex);
 		Worker.State state = Worker.State.Walk;
 
-		DWorker info = DataLogic.GetCurrentLevelWoker (wIndex);
+		DLevelWorker info = DataLogic.GetCurrentLevelWoker (wIndex);
 		if (info.level == 2 || info.level == 4) {
 			int seed = UnityEngine.Random.Range (0, 2);
 			if (seed == 1) {
@@ -697,7 +697,7 @@ public class ProcessorController : SSController
 				pos += lastPos;
 				WAction goRandomAct = new WAction(state, 1, true, pos, speed);
 				actions.Add(goRandomAct);
-				Worker.State stateRandom = UnityEngine.Random.Range (0, 2) == 1? Worker.State.Work : Worker.State.Finish;
+				Worker.State stateRandom = UnityEngine.Random.Range (0, 2) == 1? Worker.State.Work : Worker.State.Stay;
 				int stayTimeRandom = UnityEngine.Random.Range (1, (this.stayLoop + 1));
 				WAction stayAct = new WAction(stateRandom, stayTimeRandom, false, new Vector3(), 500f);
 				actions.Add(stayAct);

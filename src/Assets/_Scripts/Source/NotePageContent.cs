@@ -19,7 +19,7 @@ public class NotePageContent : PageContent {
 		}
 	}
 
-	public override void PreDrag (PageContent.SIDE direction, int bufferPage) {
+	public override void PreDrag (SIDE direction, int bufferPage) {
 		Set (bufferPage);
 	}
 
@@ -31,15 +31,15 @@ public class NotePageContent : PageContent {
 
 	private void SetContent(int curTab, int page){
 		switch (curTab) {
-		case Global.NoteTab.Food:
+		case (int)Global.NoteTab.Food:
 			SetFoodContent (page);
 			break;
 		
-		case Global.NoteTab.Processor:
+		case (int)Global.NoteTab.Processor:
 			SetProcessorContent (page);
 			break;
 
-		case Global.NoteTab.Worker:
+		case (int)Global.NoteTab.Worker:
 			SetWorkerContent (page);
 			break;
 		}

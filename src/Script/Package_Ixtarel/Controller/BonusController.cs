@@ -67,7 +67,7 @@ public class BonusController : MonoBehaviour, ITouch
 	{
 		if (delta == Vector3.zero && bonusContainer != null)
 		{
-			bonusContainer.SetCollider(isActive: false);
+			bonusContainer.SetCollider(isEnable: false);
 			UserGetBonusLogin(bonusContainer.treasure);
 		}
 	}
@@ -89,7 +89,7 @@ public class BonusController : MonoBehaviour, ITouch
 				{
 					flag = false;
 					GamePopup.ShowFullWareHouse();
-					bonusContainer.SetCollider(isActive: true);
+					bonusContainer.SetCollider(isEnable: true);
 				}
 				break;
 			}

@@ -11,4 +11,9 @@ public class AgriProductInfo
     public int fieldId;
     public int foodQuantity;
     public int type;
+
+    public static class Kind
+    {
+        public const int ANIMAL = 0;
+    }
 }

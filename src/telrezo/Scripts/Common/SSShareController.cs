@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 public class ShareInfo
@@ -12,4 +13,114 @@ public class ShareInfo
 		this.text = text;
 		this.imgPath = imgPath;
 	}
+}
+
+// Base of the scenes with Facebook / Twitter share buttons: builds the text (GetTextFb / GetTextTw) and
+// the image (GetPathToImage) and posts them through the Prime31 social plug-ins, then reports the result
+// through facebookComposerCompletedEvent / tweetSheetCompletedEvent.
+public class SSShareController : SSController
+{
+	protected const int SHARE_FACEBOOK = 0;
+	protected const int SHARE_TWITTER = 1;
+
+	private ShareInfo sharing;	// the post waiting for the plug-in's answer
+
+	public override void Set(object data)
+	{}
+
+	protected virtual void Start()
+	{
+		TwitterAndroidManager.requestDidFinishEvent += twRequestSucceededEvent;
+		TwitterAndroidManager.requestDidFailEvent += twRequestFailedEvent;
+	}
+
+	private void OnDestroy()
+	{
+		TwitterAndroidManager.requestDidFinishEvent -= twRequestSucceededEvent;
+		TwitterAndroidManager.requestDidFailEvent -= twRequestFailedEvent;
+	}
+
+	#region What to share
+	protected virtual string GetPathToImage() { return null; }
+	protected virtual string GetTextFb() { return string.Empty; }
+	protected virtual string GetTextTw() { return string.Empty; }
+	#endregion
+
+	#region Buttons
+	protected virtual void OnFbClick()
+	{
+		ShowFbComposer();
+	}
+
+	protected virtual void OnTwClick()
+	{
+		ShowTwComposer();
+	}
+
+	// The user gave up the post.
+	protected virtual void OnTextInputCancelClick()
+	{
+		ShareInfo info = sharing;
+		sharing = null;
+		if (info == null) {
+			return;
+		}
+		if (info.type == SHARE_FACEBOOK) {
+			facebookComposerCompletedEvent(false);
+		} else {
+			tweetSheetCompletedEvent(false);
+		}
+	}
+	#endregion
+
+	protected void ShowFbComposer()
+	{
+		ShowAndroidComposer(GetTextFb(), GetPathToImage(), true);
+	}
+
+	protected void ShowTwComposer()
+	{
+		ShowAndroidComposer(GetTextTw(), GetPathToImage(), false);
+	}
+
+	protected virtual void ShowAndroidComposer(string text, string pathToImage, bool isFacebook)
+	{
+		sharing = new ShareInfo(isFacebook ? SHARE_FACEBOOK : SHARE_TWITTER, text, pathToImage);
+		byte[] image = string.IsNullOrEmpty(pathToImage) ? null : File.ReadAllBytes(pathToImage);
+		if (isFacebook) {
+			FacebookAndroid.postImage(image, text, FBPostImgOk);
+		} else {
+			TwitterAndroid.postStatusUpdate(text, image);
+		}
+	}
+
+	#region Plug-in answers
+	protected virtual void FBPostImgOk(string error, object result)
+	{
+		sharing = null;
+		facebookComposerCompletedEvent(string.IsNullOrEmpty(error));
+	}
+
+	protected virtual void twRequestSucceededEvent(object result)
+	{
+		if (sharing != null && sharing.type == SHARE_TWITTER) {
+			sharing = null;
+			tweetSheetCompletedEvent(true);
+		}
+	}
+
+	protected virtual void twRequestFailedEvent(string error)
+	{
+		if (sharing != null && sharing.type == SHARE_TWITTER) {
+			sharing = null;
+			tweetSheetCompletedEvent(false);
+		}
+	}
+
+	protected virtual void facebookComposerCompletedEvent(bool didSucceed)
+	{}
+
+	protected virtual void tweetSheetCompletedEvent(bool didSucceed)
+	{}
+	#endregion
 }

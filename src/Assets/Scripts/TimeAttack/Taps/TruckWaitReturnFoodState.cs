@@ -46,9 +46,9 @@ public class TruckWaitReturnFoodState : TruckWaitState
         var isX2 = DataLogic.IsEffectX2(fieldId) || DataLogic.IsInEvent(id);
         var isX3 = DataLogic.IsEffectX2(fieldId) && DataLogic.IsInEvent(id);
         agriPro.ResetScale();
-        agriPro.foodEffect = isX3 ? FoodEffect.Effert3X :
-                            isX2 ? FoodEffect.Effet2X :
-                            FoodEffect.None;
+        agriPro.foodEffect = isX3 ? FoodEffect.Effect_x3 :
+                            isX2 ? FoodEffect.Effect_x2 :
+                            FoodEffect.Effect_none;
         agriPro.ShowX2(isX2);
         agriPro.showX3(isX3);
         var warehouseButton = LogicController.Instance.GetBasket();

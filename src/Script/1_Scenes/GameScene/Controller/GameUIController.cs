@@ -6,7 +6,7 @@ public class GameUIController : SSController
     public bool IsLoadDone;
 
     [SerializeField]
-    private StretchAutoHideSetText noTruckMessage;
+    private StretchAutoHideAndSetText noTruckMessage;
     [SerializeField]
     private GameObject mEventGroup;
     [SerializeField]

@@ -95,7 +95,7 @@ public class PopupPersonController : SSController
 				}
 				else{
 					mat = Resources.Load("CharacterImgs/" + m_PopupData.personImageName, typeof(Texture2D)) as Texture2D;
-					if (QualityManager.quality != QualityManager.Quality.LOW){
+					if (QualityManager.quality != Quality.Low){
 						personMaterials.Add(matName, mat);
 					}
 				}
@@ -195,7 +195,7 @@ public class PopupPersonController : SSController
 			break;
 		}
 
-		if (QualityManager.quality == QualityManager.Quality.LOW){
+		if (QualityManager.quality == Quality.Low){
 			Resources.UnloadUnusedAssets();
 		}
 	}

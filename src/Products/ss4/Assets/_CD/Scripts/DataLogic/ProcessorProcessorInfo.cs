@@ -177,7 +177,7 @@ public class ProcessorProcessorInfo
 		for (int index = 0; index <processingInfos.Length; index ++)
 		{
 			ProcessorProcessingInfo info = processingInfos[index];
-			if (info != null && info.State == ProcessorProcessingInfo.STATE.Processing)
+			if (info != null && info.State == ProcessorProcessingInfo.STATE.Progressing)
 			{
 				return true;
 			}

@@ -252,7 +252,7 @@ public class ProcessorWindowController : MonoBehaviour
         {
             res = Resources.Load("ProcessorHeader/header_" + id, typeof (Texture2D)) as Texture2D;
 
-            if (QualityManager.quality != QualityManager.QUALITY.LOW)
+            if (QualityManager.quality != Quality.Low)
             {
                 cacheHeaders[id - 1] = res;
             }
@@ -261,7 +261,7 @@ public class ProcessorWindowController : MonoBehaviour
         header.mainTexture = res;
         header.transform.localScale  = new Vector3(580, 188, 1);
 
-        if (QualityManager.quality == QualityManager.QUALITY.LOW)
+        if (QualityManager.quality == Quality.Low)
         {
             Resources.UnloadUnusedAssets();
         }

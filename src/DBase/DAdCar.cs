@@ -2,23 +2,27 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 
-public class DTrackText
+public class DAdCar
 {
 	public int id;
 	public int priority;
 	public string text;
 }
-public class DTrackTextTable : DBaseTable
+public class DAdCarTable : DBaseTable
 {
-	public static Dictionary<string,DTrackText> table;
+	public static Dictionary<string,DAdCar> table;
 	
-	static DTrackTextTable() 
+	static DAdCarTable() 
 	{
 		DBaseTable.DATA_FULL_PATH = "track_text";
 		TextAsset data = Resources.Load (DBaseTable.DATA_FULL_PATH) as TextAsset;
-		table = JsonMapper.ToObject<Dictionary<string,DTrackText>> (data.text);
+		table = JsonMapper.ToObject<Dictionary<string,DAdCar>> (data.text);
 	}
-	public static DTrackText GetTalking(int id)
+	public static Dictionary<string,DAdCar> GetList()
+	{
+		return table;
+	}
+	public static DAdCar GetTalking(int id)
 	{
 		if(table.ContainsKey(id.ToString())){
 			return table[id.ToString()];
@@ -26,9 +30,9 @@ public class DTrackTextTable : DBaseTable
 		return null;
 	}
 
-	public static List<DTrackText> GetTrackTexts(int priority)
+	public static List<DAdCar> GetTrackTexts(int priority)
 	{
-		List<DTrackText> results = new List<DTrackText> ();
+		List<DAdCar> results = new List<DAdCar> ();
 		foreach (var item in table) {
 			if(item.Value.priority == priority)
 				results.Add(item.Value);

@@ -1,0 +1,6 @@
+// Direction the tutorial's guide arrow points to.
+public enum ArrowDirection
+{
+	UP,
+	DOWN
+}

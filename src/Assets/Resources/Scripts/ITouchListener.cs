@@ -1,0 +1,5 @@
+// Receives the screen taps of the baseball game (YakyuuController).
+public interface ITouchListener
+{
+	void OnTouch();
+}

@@ -1,0 +1,6 @@
+public enum SpeedMode
+{
+	FAST_SPEED,
+	NORMAL_SPEED,
+	SLOW_SPEED
+}

@@ -1,0 +1,5 @@
+public enum PopupPersonType
+{
+	OK,
+	OK_CANCEL
+}

@@ -1,0 +1,6 @@
+public enum AnimalType
+{
+	COW,
+	PIG,
+	CHICKEN
+}

@@ -1,0 +1,7 @@
+public enum WebViewType
+{
+	NEWS,
+	KEYWORD,
+	SERIAL_CODE,
+	HELP
+}

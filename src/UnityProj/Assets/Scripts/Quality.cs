@@ -1,0 +1,5 @@
+public enum Quality
+{
+	Low,
+	High
+}

@@ -1,0 +1,7 @@
+public enum HideType
+{
+	NOMAL,
+	IMMEDIATE,
+	IMMEDIATE_IF_OK_SELECTED,
+	NO_HIDE
+}

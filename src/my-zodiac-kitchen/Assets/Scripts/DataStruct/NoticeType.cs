@@ -1,0 +1,7 @@
+public enum NoticeType
+{
+	NO_UPDATE,
+	NOTICE_ONLY,
+	FORCE_UPDATE,
+	MAINTAINANCE
+}
