@@ -53,12 +53,11 @@ namespace UnityEngine
 		// Scenes are not in this build.
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			LoadLevelAdditive(levelName);
-			return new AsyncOperation();
-		}
-		public static void LoadLevelAdditive(string levelName)
-		{
+			// No scene is in this build: the load never finishes, so what waits for it stops there.
 			Debug.LogError("Scene '" + levelName + "' couldn't be loaded because it has not been added to the build settings");
+			AsyncOperation op = new AsyncOperation();
+			op.m_DoneFrame = int.MaxValue;
+			return op;
 		}
 	}
 }
