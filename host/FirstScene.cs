@@ -74,6 +74,15 @@ public static class FirstScene
 
 	public static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		Field(target, field).SetValue(target, value);
+	}
+
+	public static FieldInfo Field(object target, string name)
+	{
+		FieldInfo f = null;
+		for (System.Type t = target.GetType(); f == null && t != null; t = t.BaseType) {
+			f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+		}
+		return f;
 	}
 }
