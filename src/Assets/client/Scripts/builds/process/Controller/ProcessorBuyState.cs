@@ -5,5 +5,5 @@ public enum ProcessorBuyState
 {
 	LOCK = -1,
 	UNLOCK = 0,
-	MAX = 1
+	MAX = 4
 }
