@@ -13,7 +13,7 @@ public abstract class GameTest
 	protected GameTest()
 	{
 		FrameRunner.Reset();
-		FrameRunner.DataPath = Path.Combine(Path.GetTempPath(), "ginsaji2-tests");
+		FrameRunner.DataPath = Path.Combine(Path.GetTempPath(), "ginsaji2-tests-" + Environment.ProcessId);
 		PlayerPrefs.DeleteAll();
 		Reload();
 		Localization.instance.currentLanguage = "Chinese";

@@ -6,6 +6,8 @@ namespace UnityEngine
 	public class AndroidJavaObject
 	{
 		protected readonly string m_ClassName;
+		// Test hook: every call made, as "Class.method(args)".
+		public static readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -21,6 +23,7 @@ namespace UnityEngine
 
 		void Log(string kind, string name, object[] args)
 		{
+			Calls.Add(m_ClassName + "." + name + "(" + Join(args) + ")");
 			Console.WriteLine("[AndroidJava] " + kind + " " + m_ClassName + "." + name + "(" + Join(args) + ")");
 		}
 

@@ -21,6 +21,9 @@ namespace UnityEngine
 	{
 		// Every URL passed to OpenURL, in order (cleared by FrameRunner.Reset).
 		public static readonly List<string> OpenedURLs = new List<string>();
+		// Every scene asked for by LoadLevelAdditiveAsync, and the Quit calls (cleared by FrameRunner.Reset).
+		public static readonly List<string> RequestedLevels = new List<string>();
+		public static int QuitCount;
 
 		public static string persistentDataPath
 		{
@@ -41,7 +44,7 @@ namespace UnityEngine
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		public static void Quit() { QuitCount++; Debug.Log("Application.Quit"); }
 
 		// No rendering here: writes a blank 1x1 PNG where the screenshot would go.
 		public static void CaptureScreenshot(string filename)
@@ -54,6 +57,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
 			// No scene is in this build: the load never finishes, so what waits for it stops there.
+			RequestedLevels.Add(levelName);
 			Debug.LogError("Scene '" + levelName + "' couldn't be loaded because it has not been added to the build settings");
 			AsyncOperation op = new AsyncOperation();
 			op.m_DoneFrame = int.MaxValue;

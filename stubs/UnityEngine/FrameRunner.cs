@@ -101,6 +101,8 @@ namespace UnityEngine
 			CoroutineScheduler.Clear();
 			Time.Reset();
 			Application.OpenedURLs.Clear();
+			Application.RequestedLevels.Clear();
+			Application.QuitCount = 0;
 			Input.Reset();
 		}
 

@@ -394,6 +394,7 @@ public class LogicController : MonoBehaviour, ITouch {
         int itemId = DataLogic.AddFood(info.dataFood.id, info.foodQuantity);
 
         if (itemId == -1) {
+            info.foodQuantity = quantity;
             GamePopup.ShowFullWareHouse();
             return;
         }

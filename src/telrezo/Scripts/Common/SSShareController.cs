@@ -88,17 +88,28 @@ public class SSShareController : SSController
 		sharing = new ShareInfo(isFacebook ? SHARE_FACEBOOK : SHARE_TWITTER, text, pathToImage);
 		byte[] image = string.IsNullOrEmpty(pathToImage) ? null : File.ReadAllBytes(pathToImage);
 		if (isFacebook) {
-			FacebookAndroid.postImage(image, text, FBPostImgOk);
+			FacebookAndroid.postImage(image, text, FBPostCompleted);
 		} else {
 			TwitterAndroid.postStatusUpdate(text, image);
 		}
 	}
 
 	#region Plug-in answers
+	private void FBPostCompleted(string error, object result)
+	{
+		if (string.IsNullOrEmpty(error)) {
+			FBPostImgOk(error, result);
+		} else {
+			sharing = null;
+			facebookComposerCompletedEvent(false);
+		}
+	}
+
+	// The Facebook post went through.
 	protected virtual void FBPostImgOk(string error, object result)
 	{
 		sharing = null;
-		facebookComposerCompletedEvent(string.IsNullOrEmpty(error));
+		facebookComposerCompletedEvent(true);
 	}
 
 	protected virtual void twRequestSucceededEvent(object result)

@@ -37,6 +37,13 @@ public class TabController : MonoBehaviour
 		FindItems();
 	}
 
+	// The first tab is selected when the tabs come up, and its message sent (GamePanelController drops it).
+	void Start()
+	{
+		ChangeTabView(0, false);
+		Send(0);
+	}
+
 	private void FindItems()
 	{
 		_items = GetComponentsInChildren<TabItem>(true);
@@ -83,6 +90,11 @@ public class TabController : MonoBehaviour
 			return;
 		}
 		ChangeTabView(index, false);
+		Send(index);
+	}
+
+	private void Send(int index)
+	{
 		if (_eventReceiver != null) {
 			_eventReceiver.SendMessage(_functionName, index, SendMessageOptions.DontRequireReceiver);
 		} else {
