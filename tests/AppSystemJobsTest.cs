@@ -79,6 +79,7 @@ public class AppSystemJobsTest : GameTest
 			"m_Ticket", Add<UILabel>("Ticket"), "m_MissionNotif", Add<UISprite>("MissionNotif"));
 		Set(tabs, "_eventReceiver", panel.gameObject);
 		Set(tabs, "_functionName", "SelectTab");
+		Set(tabs, "_startTab", 2);
 		return panel;
 	}
 
@@ -399,7 +400,6 @@ public class AppSystemJobsTest : GameTest
 		TabController tabs = SSSceneManager.Instance.TabMenu;
 		panel.ShowMissionNotif(true);
 		FrameRunner.Run(0.5f);
-		tabs.ChangeTabView(2, false);	// the farm is shown, as ChangeTabMenu("Game") marks it
 		Application.RequestedLevels.Clear();
 
 		tabs.transform.GetChild(0).SendMessage("OnClick");

@@ -1,9 +1,8 @@
 /// <summary>
-/// The button that closed a popup. NONE (the default) = neither OK nor Cancel, e.g. closed by Back.
+/// The button that closed a popup. OK is the default: a NO_HIDE popup's OK calls back without setting it.
 /// </summary>
 public enum ButtonClicked
 {
-	NONE,
 	OK,
 	CANCEL
 }

@@ -19,6 +19,8 @@ public class TabController : MonoBehaviour
 	private GameObject _eventReceiver;
 	[SerializeField]
 	private string _functionName = "OnSelectTab";
+	[SerializeField]
+	private int _startTab = -1;
 
 	private TabItem[] _items;
 	private int _currentTab = -1;
@@ -37,11 +39,14 @@ public class TabController : MonoBehaviour
 		FindItems();
 	}
 
-	// The first tab is selected when the tabs come up, and its message sent (GamePanelController drops it).
+	// The tab selected when the row comes up, if the scene sets one: its message is sent then too
+	// (GamePanelController drops that first one).
 	void Start()
 	{
-		ChangeTabView(0, false);
-		Send(0);
+		if (_startTab >= 0) {
+			ChangeTabView(_startTab, true);
+			Send(_startTab);
+		}
 	}
 
 	private void FindItems()
