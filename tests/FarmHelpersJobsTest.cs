@@ -287,11 +287,6 @@ public class FarmHelpersJobsTest : GameTest
 		return data;
 	}
 
-	static List<SSPopupData> Popups()
-	{
-		return (List<SSPopupData>)Get(SSSceneManager.Instance, "popupsWaiting");
-	}
-
 	static List<string> PopupTexts()
 	{
 		return Popups().ConvertAll(p => p.data is PopupData ? ((PopupData)p.data).popupContent : null);
@@ -547,10 +542,4 @@ public class FarmHelpersJobsTest : GameTest
 		}
 	}
 
-	static GameObject Child(Transform parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
-	}
 }

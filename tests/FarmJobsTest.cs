@@ -429,20 +429,6 @@ public class FarmJobsTest : GameTest
 		return controller;
 	}
 
-	static GameObject Inactive(string name, Transform parent)
-	{
-		GameObject go = parent == null ? new GameObject(name) : Child(parent, name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static GameObject Child(Transform parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		return go;
-	}
-
 	// Inspector fields holding plain child objects (arrays get six).
 	static void Wire(object target, params string[] fields)
 	{

@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
 // Each test starts like a fresh start of the app: no objects, cleared PlayerPrefs, the saved progress
-// read anew (what DataLogic's static constructor does once per process), the language loaded.
+// read anew (what DataLogic's static constructor does once per process), the language loaded, no popup
+// or mini-game marked as running.
 public abstract class GameTest
 {
 	static GameServer server;
@@ -17,6 +19,9 @@ public abstract class GameTest
 		PlayerPrefs.DeleteAll();
 		Reload();
 		Localization.instance.currentLanguage = "Chinese";
+		PopupController.isWorkingNow = false;
+		PopupTopController.isWorking = false;
+		YakyuuController.isWorking = false;
 	}
 
 	// The game as it starts after the app was closed: progress read back from PlayerPrefs.
@@ -61,5 +66,40 @@ public abstract class GameTest
 	protected static object Get(object target, string field)
 	{
 		return FirstScene.Field(target, field).GetValue(target);
+	}
+
+	protected static GameObject Child(Component parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	protected static GameObject Child(GameObject parent, string name)
+	{
+		return Child(parent.transform, name);
+	}
+
+	protected static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Child(parent, name).AddComponent<T>();
+	}
+
+	protected static GameObject Inactive(string name, Transform parent = null)
+	{
+		GameObject go = parent == null ? new GameObject(name) : Child(parent, name);
+		go.SetActive(false);
+		return go;
+	}
+
+	protected static void Call(object target, string method, params object[] args)
+	{
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+	}
+
+	// The popups waiting for the scene being loaded (a load never finishes here), with the data they were given.
+	protected static List<SSPopupData> Popups()
+	{
+		return (List<SSPopupData>)Get(SSSceneManager.Instance, "popupsWaiting");
 	}
 }

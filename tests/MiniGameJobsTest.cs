@@ -298,11 +298,6 @@ public class MiniGameJobsTest : GameTest, IDisposable
 		FrameRunner.Step();
 	}
 
-	static List<SSPopupData> Popups()
-	{
-		return (List<SSPopupData>)Get(SSSceneManager.Instance, "popupsWaiting");
-	}
-
 	// How many times the scene was asked for (its load is logged as not in the build).
 	int Asked(string scene)
 	{

@@ -387,25 +387,6 @@ public class ProcessorJobsTest : GameTest
 
 	#region the scene's objects
 
-	static GameObject Inactive(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
 	GameObject Prefab(string name, params Type[] components)
 	{
 		GameObject go = Child(prefabs, name);
@@ -413,11 +394,6 @@ public class ProcessorJobsTest : GameTest
 			go.AddComponent(t);
 		}
 		return go;
-	}
-
-	static void Call(object target, string method, params object[] args)
-	{
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
 	}
 
 	CacheManager CreateCache()

@@ -29,8 +29,6 @@ public class WarehouseMissionNoteJobsTest : GameTest
 		holder.SetActive(false);
 		prefabs = holder.transform;
 		LobiUtil.SubmittedScores.Clear();
-		PopupTopController.isWorking = false;
-		PopupController.isWorkingNow = false;
 		WareHouseDrapManager.SetEnable(true);
 		return app;
 	}
@@ -45,13 +43,6 @@ public class WarehouseMissionNoteJobsTest : GameTest
 		List<SSPopupData> list = Popups(scene);
 		Assert.NotEmpty(list);
 		return (T)list[list.Count - 1].data;
-	}
-
-	static GameObject Child(Component parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	static T[] Children<T>(Component parent, string name, int count) where T : Component
