@@ -7,16 +7,12 @@ using Xunit;
 // Farm jobs 23-25: the harvest helpers bought for tickets, the login-bonus dog, poking the workers, the truck's round.
 // The Game scene is not written: each test creates the controllers these paths reach, the plain GameObjects
 // their inspector fields hold, and the cached prefabs (plain GameObjects with the components fetched from them).
-public class FarmHelpersJobsTest : GameTest
+public class FarmHelpersJobsTest : FarmTest
 {
-	GameObject prefabRoot;
-
 	public FarmHelpersJobsTest()
 	{
 		UnityEngine.Random.seed = 7;
 		PlayerPrefs.SetInt("done_tutorial", 1);
-		prefabRoot = new GameObject("Prefabs");
-		prefabRoot.SetActive(false);	// prefabs are assets, not running objects
 	}
 
 	// ---- job 23: the harvest helpers ----
@@ -294,82 +290,12 @@ public class FarmHelpersJobsTest : GameTest
 
 	// ---- prefabs and the cache ----
 
-	GameObject Prefab(string name, params Type[] components)
-	{
-		GameObject go = Child(prefabRoot.transform, name);
-		foreach (Type t in components) {
-			go.AddComponent(t);
-		}
-		return go;
-	}
-
-	// The cache with every prefab made, as its inspector array lists them (TopController.Set makes it the game's cache).
-	void Cache()
-	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (Transform t in prefabRoot.GetComponentsInChildren<Transform>(true)) {
-			if (t.parent == prefabRoot.transform) {
-				list.Add(t.gameObject);
-			}
-		}
-		GameObject go = new GameObject("CacheManager");
-		go.SetActive(false);
-		Global.gameCacheCtrl = go.AddComponent<CacheManager>();
-		Global.gameCacheCtrl.prefabs = list.ToArray();
-		go.SetActive(true);
-	}
-
-	void WorkerPrefabs()
-	{
-		GameObject worker = Prefab("Worker", typeof(BoxCollider), typeof(Worker));
-		Transform scaler = Child(worker.transform, "Scaler").transform;
-		GameObject talker = Child(worker.transform, "Talker");
-		GameObject msg = Child(talker.transform, "Msg");
-		msg.SetActive(false);
-		TextMsgAutoSize text = msg.AddComponent<TextMsgAutoSize>();
-		Set(text, "bg", Child(msg.transform, "Bg").transform);
-		Set(text, "msg", Child(msg.transform, "Label").AddComponent<UISysFontLabel>());
-		Talker t = talker.AddComponent<Talker>();
-		Set(t, "msgDialogRoot", msg);
-		Set(t, "talkMsg", text);
-		Worker w = worker.GetComponent<Worker>();
-		Set(w, "scaler", scaler);
-		Set(w, "animationRoot", Child(scaler, "Animation").transform);
-		Set(w, "rotationRoot", Child(worker.transform, "Rotation").transform);
-		Set(w, "talker", t);
-		foreach (string name in new[] { "Mikage", "Hachiken", "Komaba", "Aikawa", "Yoshino", "Tokiwa" }) {
-			Prefab(name, typeof(Animation), typeof(CharactorController));
-		}
-	}
-
 	void BonusPrefabs()
 	{
 		GameObject container = Prefab("BonusContainer", typeof(BoxCollider), typeof(LookAtCamera), typeof(BonusContainer));
 		Set(container.GetComponent<BonusContainer>(), "msgObj", Child(container.transform, "Msg"));
 		Set(container.GetComponent<BonusContainer>(), "rotationFixTransform", Child(container.transform, "Rotation").transform);
 		Prefab("Dog", typeof(Animation), typeof(UnityAnimationEventListener));
-	}
-
-	void TruckPrefabs()
-	{
-		GameObject container = Prefab("TruckContainer", typeof(BoxCollider), typeof(LookAtCamera), typeof(TruckContainer));
-		Set(container.GetComponent<TruckContainer>(), "rotationFixTransform", Child(container.transform, "Rotation").transform);
-		GameObject track = Prefab("Track");
-		Child(track.transform, "Vehicle").AddComponent<Animation>();
-
-		GameObject animal = Prefab("Animal", typeof(BoxCollider), typeof(GrowUp));
-		Transform panel = Child(animal.transform, "Panel").transform;
-		GameObject sprite = Child(panel, "Sprite");
-		sprite.AddComponent<UISprite>();
-		sprite.SetActive(false);
-		Set(animal.GetComponent<GrowUp>(), "sprite", sprite.GetComponent<UISprite>());
-		Animal a = animal.AddComponent<Animal>();
-		Set(a, "m_Growup", animal.GetComponent<GrowUp>());
-		Set(a, "m_Sprite", sprite.GetComponent<UISprite>());
-		Set(a, "x2Sprite", Child(animal.transform, "X2"));
-		Set(a, "x3Sprite", Child(animal.transform, "X3"));
-		Set(a, "moveRotation", Child(animal.transform, "Move").transform);
-		Prefab("GetSmokeEffect");
 	}
 
 	// ---- the farm's objects ----
@@ -487,6 +413,8 @@ public class FarmHelpersJobsTest : GameTest
 	{
 		Add<TutorialManager>();
 		TruckPrefabs();
+		AnimalPrefab();
+		Prefab("GetSmokeEffect");
 		Cache();
 		Logic();
 		TruckController truck = Add<TruckController>("Truck");

@@ -5,13 +5,13 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The farm (Game scene) after the app has started: the first scene's managers, the cache with the
-// prefabs the farm fetches by name, the farm's controllers and the popups it opens (as loaded before).
-public class FarmJobsTest : GameTest
+// Farm jobs on the farm as the app leaves it after the start (FarmTest), the tutorial done.
+public class FarmJobsTest : FarmTest
 {
-	LogicController logic;
-	GameUIController gameUI;
-	GameObject prefabRoot;
+	public FarmJobsTest()
+	{
+		PlayerPrefs.SetInt("done_tutorial", 1);
+	}
 
 	[Fact]
 	public void TappingOrFlickingGrownHensStoresTheirEggsAndRestocksTheField()
@@ -238,149 +238,6 @@ public class FarmJobsTest : GameTest
 
 	#region the farm
 
-	// A saved animal of the material, grown or just born.
-	static AgriProductInfo Saved(int materialId, bool grown)
-	{
-		DMaterial m = DMaterialTable.GetMaterial(materialId);
-		AgriProductInfo info = new AgriProductInfo();
-		info.materialId = m.id;
-		info.foodId = m.food_id;
-		info.fieldId = m.field_id;
-		info.foodQuantity = m.quantity;
-		info.originTotalTime = 3600f;
-		info.initTime = 10f;
-		info.startTime = grown ? DateTime.Now.AddHours(-2) : DateTime.Now;
-		return info;
-	}
-
-	// The Game scene as the app leaves it after the start; with no saved animals each field is stocked anew.
-	void CreateFarm(params AgriProductInfo[] saved)
-	{
-		PlayerPrefs.SetInt("done_tutorial", 1);
-		UnityEngine.Object.DestroyImmediate(FirstScene.Create().gameObject);
-		EventData.Instance.hasEvent = false;
-		Dictionary<int, AgriProductInfo> infos = new Dictionary<int, AgriProductInfo>();
-		for (int i = 0; i < saved.Length; i++) {
-			infos.Add(i, saved[i]);
-		}
-		DataLogic.SetAgriInfoList(infos);
-
-		prefabRoot = new GameObject("Prefabs");
-		prefabRoot.SetActive(false);
-		GameObject cacheObj = Inactive("GameCache", null);
-		CacheManager cache = cacheObj.AddComponent<CacheManager>();
-		cache.prefabs = Prefabs();
-		cacheObj.SetActive(true);
-		Global.gameCacheCtrl = cache;
-
-		Transform scene = new GameObject("Game").transform;
-		GameObject panelObj = Inactive("GamePanel", scene);
-		GamePanelController gamePanel = panelObj.AddComponent<GamePanelController>();
-		Wire(gamePanel, "m_Coin", "m_Ticket", "m_TabController", "m_ProcessorNotify", "m_WareHouse");
-		panelObj.SetActive(true);
-
-		GameObject truckObj = Inactive("Truck", scene);
-		TruckController truck = truckObj.AddComponent<TruckController>();
-		Wire(truck, "m_Camera", "way", "meatSlider", "truckBalloon", "foregroundMeat", "backgroundMeat");
-		Way way = (Way)Get(truck, "way");
-		way.limit1 = Child(way.transform, "Limit1").transform;
-		way.limit2 = Child(way.transform, "Limit2").transform;
-		truckObj.SetActive(true);
-
-		HouseController house = Child(scene, "House").AddComponent<HouseController>();
-		Wire(house, "house", "house2d", "milkSlider", "eggSlider", "houseBalloon");
-		((UISlider)Get(house, "milkSlider")).gameObject.AddComponent<TwoPosition>();
-		((UISlider)Get(house, "eggSlider")).gameObject.AddComponent<TwoPosition>();
-
-		GameObject workersObj = Inactive("Workers", scene);
-		Wire(workersObj.AddComponent<WorkerController>(), "limitPoints", "fields");
-		workersObj.SetActive(true);
-
-		GameObject logicObj = Inactive("Logic", scene);
-		logic = logicObj.AddComponent<LogicController>();
-		Wire(logic, "m_FlyingContainer", "m_EffectMatCtrl", "m_EffectCtrl", "m_Camera", "m_Panel", "m_BasketContainer",
-			"m_Point", "m_WarehousePoint", "m_FieldLimitPoints");
-		((Transform)Get(logic, "m_BasketContainer")).gameObject.AddComponent<UIPanel>();
-		GridAuto[] grids = new GridAuto[3];
-		LevelDesignController[] designs = new LevelDesignController[3];
-		for (int i = 0; i < 3; i++) {
-			grids[i] = Child(scene, "Grid" + (i + 1)).AddComponent<GridAuto>();
-			GameObject designObj = Inactive("Field" + (i + 1), scene);
-			designs[i] = designObj.AddComponent<LevelDesignController>();
-			designs[i].fieldId = i + 1;
-			designs[i].levelPrefabs = Enumerable.Range(1, 5).Select(l => Child(prefabRoot.transform, "Level" + l)).ToArray();
-			designObj.SetActive(true);
-		}
-		Set(logic, "m_Grids", grids);
-		Set(logic, "m_LevelDesign", designs);
-		Set(logic, "m_Agri", new List<AgriProduct>());
-		Set(logic, "specItemsView", new SpecialItemView[0]);
-		Set(logic, "materialList", new List<Material>());
-		logicObj.SetActive(true);
-
-		gameUI = Child(scene, "GameUI").AddComponent<GameUIController>();
-		Wire(gameUI, "noTruckMessage", "mEventGroup", "mEventMessage", "tutorialMessage", "growRemainTime");
-		Wire(Get(gameUI, "noTruckMessage"), "label");
-		Wire(Get(gameUI, "growRemainTime"), "growingRoot", "allGrowedRoot", "farmNameImg", "remainTime");
-		Set(gameUI, "logicCtrl", logic);
-
-		Add<TouchController>();
-		FrameRunner.Step();
-		FrameRunner.Step();
-	}
-
-	// The prefabs of CacheManager.prefabs that the farm fetches by name.
-	GameObject[] Prefabs()
-	{
-		List<GameObject> list = new List<GameObject>();
-		list.Add(AnimalPrefab());
-		foreach (int young in new[] { 101, 201, 301, 401, 501 }) {
-			list.Add(Prefab(young.ToString(), typeof(Animation)));
-			list.Add(Prefab(young + "young", typeof(Animation)));
-			list.Add(Prefab("GetMaterial" + young));
-		}
-		list.Add(Prefab("GrowUp"));
-		list.Add(Prefab("GetSmokeEffect"));
-		GameObject truck = Prefab("TruckContainer", typeof(LookAtCamera));
-		Set(truck.AddComponent<TruckContainer>(), "rotationFixTransform", Child(truck.transform, "Rotation").transform);
-		list.Add(truck);
-		GameObject track = Prefab("Track");
-		Child(track.transform, "Vehicle").AddComponent<Animation>();
-		list.Add(track);
-		GameObject worker = Prefab("Worker", typeof(BoxCollider));
-		Wire(worker.AddComponent<Worker>(), "scaler", "animationRoot", "rotationRoot", "talker");
-		Wire(Get(worker.GetComponent<Worker>(), "talker"), "msgDialogRoot", "talkMsg");
-		Wire(Get(Get(worker.GetComponent<Worker>(), "talker"), "talkMsg"), "bg", "msg");
-		list.Add(worker);
-		foreach (string name in new[] { "Mikage", "Hachiken", "Komaba" }) {
-			list.Add(Prefab(name, typeof(Animation), typeof(CharactorController)));
-		}
-		return list.ToArray();
-	}
-
-	GameObject AnimalPrefab()
-	{
-		GameObject go = Prefab("Animal", typeof(BoxCollider));
-		GrowUp grow = go.AddComponent<GrowUp>();
-		Animal animal = go.AddComponent<Animal>();
-		UISprite sprite = Child(Child(go.transform, "Panel").transform, "Sprite").AddComponent<UISprite>();
-		go.AddComponent<GridItem>().sprite = sprite;
-		Wire(grow, "small", "big", "sprite");
-		Wire(animal, "x2Sprite", "x3Sprite", "moveRotation");
-		Set(animal, "m_Growup", grow);
-		Set(animal, "m_Sprite", sprite);
-		return go;
-	}
-
-	GameObject Prefab(string name, params Type[] components)
-	{
-		GameObject go = Child(prefabRoot.transform, name);
-		foreach (Type t in components) {
-			go.AddComponent(t);
-		}
-		return go;
-	}
-
 	// The LevelupPanel as loaded before: its controller with the views it fills.
 	LevelupController LevelupPanel()
 	{
@@ -393,95 +250,9 @@ public class FarmJobsTest : GameTest
 		return levelup;
 	}
 
-	List<AgriProduct> Animals(int fieldId)
-	{
-		GridAuto grid = ((GridAuto[])Get(logic, "m_Grids"))[fieldId - 1];
-		return grid.GetComponentInProducts<AgriProduct>().Where(a => a.isLiving && a.gameObject.activeInHierarchy).ToList();
-	}
-
-	List<AgriProduct> AllAnimals()
-	{
-		return Animals(1).Concat(Animals(2)).Concat(Animals(3)).ToList();
-	}
-
 	string NoticeText()
 	{
 		return ((UILabel)Get(Get(gameUI, "noTruckMessage"), "label")).text;
-	}
-
-	#endregion
-
-	#region scene objects
-
-	// A popup scene as SSSceneManager keeps it once loaded: root, SSPanel and controller.
-	Popup Panel(string sceneName)
-	{
-		return Register<Popup>(sceneName);
-	}
-
-	T Register<T>(string sceneName) where T : SSController
-	{
-		GameObject root = new GameObject(sceneName);
-		GameObject panel = Inactive("Panel", root.transform);
-		SSPanel ssPanel = panel.AddComponent<SSPanel>();
-		T controller = panel.AddComponent<T>();
-		((Dictionary<string, SSPanel>)Get(SSSceneManager.Instance, "_sceneDict"))[sceneName] = ssPanel;
-		return controller;
-	}
-
-	// Inspector fields holding plain child objects (arrays get six).
-	static void Wire(object target, params string[] fields)
-	{
-		Transform parent = ((Component)target).transform;
-		foreach (string name in fields) {
-			FieldInfo f = FirstScene.Field(target, name);
-			if (f.FieldType.IsArray) {
-				Array array = Array.CreateInstance(f.FieldType.GetElementType(), 6);
-				for (int i = 0; i < 6; i++) {
-					array.SetValue(Make(parent, name + i, f.FieldType.GetElementType()), i);
-				}
-				f.SetValue(target, array);
-			} else {
-				f.SetValue(target, Make(parent, name, f.FieldType));
-			}
-		}
-	}
-
-	static object Make(Transform parent, string name, Type type)
-	{
-		GameObject go = Child(parent, name);
-		if (type == typeof(GameObject)) {
-			return go;
-		}
-		return type == typeof(Transform) ? go.transform : (object)go.AddComponent(type);
-	}
-
-	// A popup that only shows its data; Ok is its OK button: it hides, then answers OK.
-	class Popup : SSController
-	{
-		public object data;
-		bool ok;
-
-		public override void Set(object data)
-		{
-			this.data = data;
-		}
-
-		public void Ok()
-		{
-			ok = true;
-			SSSceneManager.Instance.HidePopup(true);
-		}
-
-		void OnFinishHidePanel()
-		{
-			if (ok && data is PopupPersonData) {
-				((PopupPersonData)data).OnOkClick();
-			} else if (ok && data is PopupData) {
-				((PopupData)data).OnOkClick();
-			}
-			ok = false;
-		}
 	}
 
 	#endregion

@@ -1,26 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 55-56: the first-play tutorial on a new game. The first scene's managers, the farm's controllers
-// (LogicController, GameUIController, TouchController, NewsController) with an empty farm, the GamePanel popup,
-// and the TutorialPanel's controller on plain objects (its scene load never finishes here).
-public class TutorialJobsTest : GameTest
+// Jobs 55-56: the first-play tutorial on a new game. The farm as the app leaves it after the start (FarmTest: its
+// LogicController.Start stocks the fields, then waits for the GamePanel), the ad car (NewsController), and the
+// TutorialPanel's controller on plain objects, as the top scene manager keeps it once loaded.
+public class TutorialJobsTest : FarmTest
 {
-	LogicController logic;
-	GamePanelController gamePanel;
 	NewsController news;
 
 	public TutorialJobsTest()
 	{
-		FirstScene.Create().enabled = false;
-		Add<TouchController>();
 		news = Add<NewsController>();
-		logic = CreateFarm();
-		gamePanel = CreateGamePanel();
 	}
 
 	#region jobs
@@ -28,8 +22,11 @@ public class TutorialJobsTest : GameTest
 	[Fact]
 	public void TheFirstPlayTutorialRunsThroughItsStatesAndIsDoneForGood()
 	{
+		CreateFarm();
+		CreateWareHousePanel();
 		int tickets = DataLogic.UserTicket;
 		TutorialSSController panel = StartTutorial();
+		UILabel text = panel.storyWriter.GetComponent<UILabel>();
 		Dictionary<string, Action> taps = PlayerActions();
 
 		List<string> visited = new List<string>();
@@ -66,25 +63,38 @@ public class TutorialJobsTest : GameTest
 			"TutGuideFarm14State" }, visited);
 		Assert.False(TutorialManager.Instance.IsRunningTutorial);
 		Assert.Equal(1, PlayerPrefs.GetInt("done_tutorial"));
-		Assert.Equal("That's all. Have fun on the farm!", panel.storyWriter.GetComponent<UILabel>().text);
+		Assert.Equal("That's all. Have fun on the farm!", text.text);
+		Assert.True(panel == null);	// hidden and destroyed
 		Assert.Equal(tickets - DItemShopTable.GetItemShop(1).price_buy_cash, DataLogic.UserTicket);
 		Assert.True((bool)Get(news, "_isEnable"));
 		Assert.Contains("ShowNendAdv(True)", log);
+		Assert.All(AllAnimals(), a => Assert.True(a.isAdult()));
 		Reload();
 		Assert.Equal(tickets - DItemShopTable.GetItemShop(1).price_buy_cash, DataLogic.UserTicket);
 	}
 
 	[Fact]
-	public void SkippingTheTutorialGivesTheStartingTicketsCoinsAndPasture()
+	public void SkippingTheTutorialGivesTheStartingTicketsCoinsAndPastureGrownAndSaved()
 	{
+		CreateFarm();
+		LauncherManager.Instance.OnOpenFromGinsaji_1("10");	// opened from Ginsaji 1: the bonus waits for the tutorial's end
 		TutorialSSController panel = StartTutorial();
+		ExchangeManager.Instance.Init();	// as AppController.LoadPanel does once the GamePanel is shown
+		Popup gin1 = Panel("Gin_1_BonusPanel");
 
-		string log = Console(() => panel.SendMessage("SkipTutorial"));
+		string log = Console(() => {
+			panel.SendMessage("SkipTutorial");
+			FrameRunner.Run(1f);
+		});
 
 		Assert.False(TutorialManager.Instance.IsRunningTutorial);
 		Assert.Equal(1, PlayerPrefs.GetInt("done_tutorial"));
 		Assert.Contains("ShowNendAdv(True)", log);
 		Assert.True((bool)Get(news, "_isEnable"));
+		Assert.Equal(DataLogic.GetCurrentLevelField(1).total_material, Animals(1).Count);
+		Assert.All(AllAnimals(), a => Assert.True(a.isAdult()));
+		Assert.Equal("{}", PlayerPrefs.GetString("normal_exchange_key"));
+		Assert.True(gin1.gameObject.activeInHierarchy);
 		Reload();
 		Assert.Equal(33, DataLogic.UserTicket);
 		Assert.Equal(1200 - DLevelFieldTable.GetLevelField(1, 2).price_buy_gold, DataLogic.UserPoint);
@@ -98,38 +108,39 @@ public class TutorialJobsTest : GameTest
 	[Fact]
 	public void TheTutorialWaitsForBothTheFarmAndTheGamePanel()
 	{
-		string panelFirst = Console(() => {
-			gamePanel.OnFinishShowPanel("GamePanel");
-			FrameRunner.Run(0.5f);
-		});
-		string farmSecond = Console(() => {
-			Call(logic, "CheckTutorial");
-			FrameRunner.Run(0.5f);
-		});
+		CreateFarm();
+		CreateTutorialPanel();
+		FrameRunner.Run(0.5f);
+		Assert.Null(TutorialManager.Instance.GetCurrentState());	// the farm has started, the GamePanel is not shown yet
 
-		Assert.DoesNotContain("TutorialPanel", panelFirst);
-		Assert.Contains("Scene 'TutorialPanel'", farmSecond);
+		logic.IsLoadDone = false;	// the other order: the GamePanel shown, then the farm's check
+		gamePanel.OnFinishShowPanel("GamePanel");
+		FrameRunner.Run(0.5f);
+		Assert.Null(TutorialManager.Instance.GetCurrentState());
+		Call(logic, "CheckTutorial");
+		FrameRunner.Run(0.5f);
+
+		Assert.Equal("TutGuideWelcomeState", TutorialManager.Instance.GetCurrentState().GetState());
 	}
 
 	[Fact]
 	public void APlayerWhoFinishedTheTutorialIsNotShownItAgain()
 	{
 		PlayerPrefs.SetInt("done_tutorial", 1);
-		Add<TutorialManager>();
+		CreateFarm();
+		TutorialSSController panel = CreateTutorialPanel();
 
-		string log = Console(() => {
-			Call(logic, "CheckTutorial");
-			gamePanel.OnFinishShowPanel("GamePanel");
-			FrameRunner.Run(0.5f);
-		});
+		gamePanel.OnFinishShowPanel("GamePanel");
+		FrameRunner.Run(0.5f);
 
-		Assert.DoesNotContain("TutorialPanel", log);
+		Assert.False(panel.gameObject.activeInHierarchy);
 		Assert.Null(TutorialManager.Instance.GetCurrentState());
 	}
 
 	[Fact]
 	public void ProgressMadeDuringTheTutorialIsNotSaved()
 	{
+		CreateFarm();
 		int tickets = DataLogic.UserTicket;
 		StartTutorial();
 
@@ -144,6 +155,7 @@ public class TutorialJobsTest : GameTest
 	[Fact]
 	public void TapsWaitForTheStartButtonThenFinishTheTypingThenTurnThePage()
 	{
+		CreateFarm();
 		TutorialSSController panel = StartTutorial();
 		UILabel text = panel.storyWriter.GetComponent<UILabel>();
 		FrameRunner.Run(2f);
@@ -175,8 +187,9 @@ public class TutorialJobsTest : GameTest
 			// the farm clock, then the confirm popup shown (OnFinishShowFarmTimePopup) and its OK
 			{ "TutWaitFarmTimeButtonState", () => { logic.SendMessage("OnTimeButtonClick"); logic.SendMessage("OnFinishShowFarmTimePopup"); } },
 			{ "TutWaitInstantGrowOkState", () => Call(logic, "DoGrowUpInstantly", (object)null) },
-			// the check after each harvest (OnTouch), once no grown animal is left
-			{ "TutWaitHarvestAllState", () => logic.SendMessage("TutorialCheckFullFarm") },
+			// a flick across every grown animal (the meat once the truck waits)
+			{ "TutWaitHarvestAllState", () => AllAnimals().Where(a => a.isAdult()).ToList()
+				.ForEach(a => TouchController.Instance.TouchObject(a.gameObject, new Vector3(12f, 0f, 0f))) },
 			{ "TutWaitTruckComeAgain", () => { } },	// finishes by itself once the truck is back
 			// tab 0, then MissionController.Start
 			{ "TutWaitExchangeMenuButtonState", () => { gamePanel.SendMessage("OnMissionClick"); tm.NextState(); } },
@@ -221,16 +234,12 @@ public class TutorialJobsTest : GameTest
 		};
 	}
 
-	// LogicController.Start (its tutorial check) then the GamePanel's load done: the tutorial asks for its panel,
-	// whose controller is then made as the scene holds it.
+	// The GamePanel's load done after the farm's start: the tutorial shows its panel and the first state.
 	TutorialSSController StartTutorial()
 	{
-		Call(logic, "CheckTutorial");
-		gamePanel.OnFinishShowPanel("GamePanel");
-		FrameRunner.Run(0.5f);
-		Assert.Null(TutorialManager.Instance.GetCurrentState());
 		TutorialSSController panel = CreateTutorialPanel();
-		FrameRunner.Run(0.5f);
+		gamePanel.OnFinishShowPanel("GamePanel");
+		FrameRunner.Run(1f);
 		news.enabled = false;	// its Start has turned the ad car off; there is no car to show here
 		return panel;
 	}
@@ -257,46 +266,19 @@ public class TutorialJobsTest : GameTest
 
 	#region the scene's objects
 
-	// The Game scene's controllers, on a farm with no animals (its Start is called by the test).
-	LogicController CreateFarm()
+	// The WareHousePanel as SSSceneManager keeps it once loaded, as far as the tutorial reads it: the cabinet's centre.
+	static void CreateWareHousePanel()
 	{
-		GameObject root = Inactive("Game");
-		LogicController lc = root.AddComponent<LogicController>();
-		lc.enabled = false;
-		GridAuto[] grids = new GridAuto[3];
-		for (int i = 0; i < 3; i++) {
-			grids[i] = Child<GridAuto>(root, "Grid" + i);
-		}
-		Set(lc, "m_Grids", grids);
-		Set(lc, "m_Agri", new List<AgriProduct>());
-		Set(lc, "m_EffectCtrl", Child<EffectController>(root, "Effects"));
-		GameUIController ui = root.AddComponent<GameUIController>();
-		ui.enabled = false;
-		StretchAutoHideAndSetText message = Child<StretchAutoHideAndSetText>(root, "TutorialMessage");
-		Child<UILabel>(message.gameObject, "Label");
-		Set(ui, "tutorialMessage", message);
-		Set(ui, "logicCtrl", lc);
-		root.SetActive(true);
-		return lc;
+		AutoFixCenterPossition center = Register<AutoFixCenterPossition>("WareHousePanel", null, "_sceneLevel0Dict");
+		Set(center, "anchor1", Child(center, "Anchor1").transform);
+		Set(center, "anchor2", Child(center, "Anchor2").transform);
 	}
 
-	GamePanelController CreateGamePanel()
-	{
-		GameObject root = Inactive("GamePanel");
-		GamePanelController panel = root.AddComponent<GamePanelController>();
-		Set(panel, "m_Coin", Child<UILabel>(root, "Coin"));
-		Set(panel, "m_Ticket", Child<UILabel>(root, "Ticket"));
-		Set(panel, "m_TabController", Child<TabController>(root, "TabMenu"));
-		Set(panel, "m_MissionNotif", Child<UISprite>(root, "MissionNotif"));
-		panel.m_ProcessorNotify = Child(root, "ProcessorNotify");
-		root.SetActive(true);
-		return panel;
-	}
-
+	// The TutorialPanel as the top scene manager keeps it once loaded.
 	static TutorialSSController CreateTutorialPanel()
 	{
-		GameObject root = Inactive("TutorialPanel");
-		TutorialSSController panel = root.AddComponent<TutorialSSController>();
+		TutorialSSController panel = Register<TutorialSSController>("TutorialPanel", SSSceneTopManager.Instance);
+		GameObject root = panel.gameObject;
 		panel.storyCharacters = new[] { Child<StoryCharacter>(root, "Mikage") };
 		panel.storyBalloon = Child<StoryBalloon>(root, "Balloon");
 		Set(panel.storyBalloon, "triangles", new[] { Child(panel.storyBalloon.gameObject, "Triangle") });
@@ -314,7 +296,6 @@ public class TutorialJobsTest : GameTest
 		panel.handAnim = Child(root, "Hand");
 		panel.skipButton = Child(root, "Skip");
 		panel.startButton = Child(root, "Start");
-		root.SetActive(true);
 		return panel;
 	}
 
