@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 // The app's start and its server jobs: boot, saved progress, version check, user, push, invitation code and rewards.
-public class AppStartJobsTest : GameTest, IDisposable
+public class AppStartJobsTest : FarmTest, IDisposable
 {
 	const string PREFABS = "GetMaterial101 GetMaterial201 GetMaterial301 GetMaterial401 GetMaterial501 101 201 301 401 501 "
 		+ "101young 201young 301young 401young Animal GrowUp GetSmokeEffect Track TruckContainer Mikage Hachiken Komaba "
@@ -42,11 +42,13 @@ public class AppStartJobsTest : GameTest, IDisposable
 	// ---- 1. Boot ----
 
 	[Fact]
-	public void BootGoesFromTheWarningToTopThenLoadsTheFarm()
+	public void BootGoesFromTheWarningToTopThenLoadsTheFarmAndRegistersTheUser()
 	{
-		Boot();
+		AppController app = Boot();
 		TopController top = Top();
 		OpeningSSController opening = Opening();
+		LoadedFarm(top);
+		PopupController update = Popup();
 
 		FrameRunner.Run(5.2f);
 		Assert.Contains(APIManager.ApiHostUrl + "/ginsaji/index_pop.html", WebViewObject.LoadedUrls);
@@ -59,9 +61,17 @@ public class AppStartJobsTest : GameTest, IDisposable
 		FrameRunner.Run(1f);
 		top.SendMessage("Close");
 		FrameRunner.Run(1f);
+		Await(() => PlayerPrefs.HasKey("token"));
+
 		Assert.True(top == null);
-		Assert.True(Asked("Game"));
-		Assert.True(Asked("GamePanel"));
+		Assert.Same(gameUI.Logic, app.Logic);
+		Assert.Same(GamePanelController.Instance, app.GamePanel);
+		Assert.Equal(9, AllAnimals().Count);
+		Assert.True(Shown(update));
+		Assert.Equal(VersionData.Instance.text, ((UILabel)Get(update, "m_Content")).text);
+		Assert.Equal(6, DataLogic.GameVersion);
+		Assert.True(SSSceneManager.Instance.TabMenu.IsEnable);
+		Assert.Equal(PlayerPrefs.GetString("token"), UserRegData.Instance.token);
 	}
 
 	// ---- 2. Reload saved progress ----
@@ -281,7 +291,7 @@ public class AppStartJobsTest : GameTest, IDisposable
 		UseServer();
 		FinishedTutorial();
 		AppController app = FirstScene.Create();
-		Loaded<WarningController>("WarningPanel", true);
+		Register<WarningController>("WarningPanel", null, "_sceneLevel0Dict");
 		FrameRunner.Step();
 		return app;
 	}
@@ -292,20 +302,9 @@ public class AppStartJobsTest : GameTest, IDisposable
 		Add<TutorialManager>();
 	}
 
-	// A scene as SSSceneManager keeps it after its first load: the root named after the scene, the panel
-	// (SSPanel and the scene's controller) hidden until shown; its inspector fields are set before it shows.
-	static T Loaded<T>(string scene, bool level0) where T : SSController
-	{
-		GameObject panel = new GameObject("Panel");
-		panel.transform.parent = new GameObject(scene).transform;
-		panel.SetActive(false);
-		((Dictionary<string, SSPanel>)Get(SSSceneManager.Instance, level0 ? "_sceneLevel0Dict" : "_sceneDict"))[scene] = panel.AddComponent<SSPanel>();
-		return panel.AddComponent<T>();
-	}
-
 	static TopController Top()
 	{
-		TopController top = Loaded<TopController>("TopPanel", true);
+		TopController top = Register<TopController>("TopPanel", null, "_sceneLevel0Dict");
 		Set(top, "loading", new GameObject("Loading"));
 		Set(top, "dots", new[] { new GameObject("Dot1"), new GameObject("Dot2"), new GameObject("Dot3") });
 		Set(top, "boxCollider", top.gameObject.AddComponent<BoxCollider>());
@@ -323,6 +322,18 @@ public class AppStartJobsTest : GameTest, IDisposable
 		return top;
 	}
 
+	// The Game scene and the GamePanel popup as loaded before; the farm's prefabs (and the others Top preloads) in Top's cache.
+	void LoadedFarm(TopController top)
+	{
+		foreach (string name in new[] { "Tamako", "Dog", "B_Mikage", "B_Hachiken", "B_Komaba", "WorkerAction" }) {
+			Prefab(name);
+		}
+		WireGamePanel(Register<GamePanelController>("GamePanel"));
+		FarmScene(Register<GameUIController>("Game", null, "_sceneLevel0Dict"));
+		Set(top, "m_CacheCtrl", Global.gameCacheCtrl);
+		Global.gameCacheCtrl = null;
+	}
+
 	// The warning screen is tapped: the app goes on to Top.
 	void ShowTop(TopController top)
 	{
@@ -333,14 +344,14 @@ public class AppStartJobsTest : GameTest, IDisposable
 
 	static OpeningSSController Opening()
 	{
-		OpeningSSController opening = Loaded<OpeningSSController>("OpeningPanel", false);
+		OpeningSSController opening = Register<OpeningSSController>("OpeningPanel");
 		Set(opening, "webviewFrame", new GameObject("Frame").transform);
 		return opening;
 	}
 
 	static PopupController Popup()
 	{
-		PopupController popup = Loaded<PopupController>("PopupPanel", false);
+		PopupController popup = Register<PopupController>("PopupPanel");
 		Set(popup, "m_BtnOK", new GameObject("OK"));
 		Set(popup, "m_Content", new GameObject("Content").AddComponent<UILabel>());
 		return popup;
@@ -348,7 +359,7 @@ public class AppStartJobsTest : GameTest, IDisposable
 
 	static PopupBonusController BonusPopup()
 	{
-		PopupBonusController popup = Loaded<PopupBonusController>("PopupBonusPanel", false);
+		PopupBonusController popup = Register<PopupBonusController>("PopupBonusPanel");
 		Set(popup, "m_Content", new GameObject("Content").AddComponent<UILabel>());
 		Set(popup, "titleImage", new GameObject("Title").AddComponent<UISprite>());
 		Set(popup, "bonusImage", new GameObject("Bonus").AddComponent<SpriteResizer>());

@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 // App / system jobs 9-18: live event, PR flag, news car, local notifications, resume, Ginsaji 1 bonus,
-// back key, main screens, update message, banner ads.
-public class AppSystemJobsTest : GameTest
+// back key, main screens, update message, banner ads; the processor screen (ProcessorTest) for the notifications.
+public class AppSystemJobsTest : ProcessorTest
 {
 	public AppSystemJobsTest()
 	{
@@ -256,6 +256,24 @@ public class AppSystemJobsTest : GameTest
 		FrameRunner.Pause(false);
 
 		Assert.Empty(EtceteraAndroid.ScheduledNotifications);
+	}
+
+	[Fact]
+	public void PausingWhileFoodIsProcessingAlsoSchedulesAllProcessorsDone()
+	{
+		FinishTutorial();
+		AppController app = FirstScene.Create();
+		Set(app, "logic", Farm(600f));
+		CreateProcessorScreen();
+		Assert.True(processor.Processors[0].StartProcess(16, 0));	// croquette: 1 minute
+
+		FrameRunner.Pause(true);
+
+		Assert.Equal(3, EtceteraAndroid.ScheduledNotifications.Count);
+		EtceteraAndroid.Notification done = EtceteraAndroid.ScheduledNotifications[2];
+		Assert.InRange(done.secondsFromNow, 58, 60);
+		Assert.Equal(Localization.instance.Get("all_processor_completed"), done.tickerText);
+		Assert.Equal("Ginsaji Farm 2", done.title);
 	}
 
 	[Fact]

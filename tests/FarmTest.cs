@@ -39,6 +39,23 @@ public abstract class FarmTest : GameTest
 	protected void CreateFarm(params AgriProductInfo[] saved)
 	{
 		UnityEngine.Object.DestroyImmediate(FirstScene.Create().gameObject);
+		GameObject panelObj = Inactive("GamePanel");
+		gamePanel = panelObj.AddComponent<GamePanelController>();
+		WireGamePanel(gamePanel);
+		panelObj.SetActive(true);
+		FarmScene(Add<GameUIController>("Game"), saved);
+		FrameRunner.Step();
+		FrameRunner.Step();
+	}
+
+	protected static void WireGamePanel(GamePanelController panel)
+	{
+		Wire(panel, "m_Coin", "m_Ticket", "m_TabController", "m_MissionNotif", "m_ProcessorNotify", "m_WareHouse");
+	}
+
+	// The Game scene's objects below its controller, the saved animals and the prefabs in the game's cache.
+	protected void FarmScene(GameUIController ui, params AgriProductInfo[] saved)
+	{
 		EventData.Instance.hasEvent = false;
 		Dictionary<int, AgriProductInfo> infos = new Dictionary<int, AgriProductInfo>();
 		for (int i = 0; i < saved.Length; i++) {
@@ -48,12 +65,7 @@ public abstract class FarmTest : GameTest
 		FarmPrefabs();
 		Cache();
 
-		Transform scene = new GameObject("Game").transform;
-		GameObject panelObj = Inactive("GamePanel", scene);
-		gamePanel = panelObj.AddComponent<GamePanelController>();
-		Wire(gamePanel, "m_Coin", "m_Ticket", "m_TabController", "m_MissionNotif", "m_ProcessorNotify", "m_WareHouse");
-		panelObj.SetActive(true);
-
+		Transform scene = ui.transform;
 		GameObject truckObj = Inactive("Truck", scene);
 		TruckController truck = truckObj.AddComponent<TruckController>();
 		Wire(truck, "m_Camera", "way", "meatSlider", "truckBalloon", "foregroundMeat", "backgroundMeat");
@@ -93,7 +105,7 @@ public abstract class FarmTest : GameTest
 		Set(logic, "materialList", new List<Material>());
 		logicObj.SetActive(true);
 
-		gameUI = Child(scene, "GameUI").AddComponent<GameUIController>();
+		gameUI = ui;
 		Wire(gameUI, "noTruckMessage", "mEventGroup", "mEventMessage", "tutorialMessage", "growRemainTime");
 		Wire(Get(gameUI, "noTruckMessage"), "label");
 		Wire(Get(gameUI, "tutorialMessage"), "label");
@@ -101,8 +113,6 @@ public abstract class FarmTest : GameTest
 		Set(gameUI, "logicCtrl", logic);
 
 		Add<TouchController>();
-		FrameRunner.Step();
-		FrameRunner.Step();
 	}
 
 	// The prefabs of CacheManager.prefabs that the farm fetches by name.
@@ -197,52 +207,6 @@ public abstract class FarmTest : GameTest
 	protected List<AgriProduct> AllAnimals()
 	{
 		return Animals(1).Concat(Animals(2)).Concat(Animals(3)).ToList();
-	}
-
-	// A popup scene as SSSceneManager keeps it once loaded, its controller a Popup.
-	protected static Popup Panel(string sceneName)
-	{
-		return Register<Popup>(sceneName);
-	}
-
-	// A popup that only shows its data; Ok is its OK button: it hides, then answers OK.
-	protected class Popup : SSController
-	{
-		public object data;
-		bool ok;
-
-		public override void Set(object data)
-		{
-			this.data = data;
-		}
-
-		public void Ok()
-		{
-			ok = true;
-			SSSceneManager.Instance.HidePopup(true);
-		}
-
-		void OnFinishHidePanel()
-		{
-			if (ok && data is PopupPersonData) {
-				((PopupPersonData)data).OnOkClick();
-			} else if (ok && data is PopupData) {
-				((PopupData)data).OnOkClick();
-			}
-			ok = false;
-		}
-	}
-
-	// A scene as the scene manager (SSSceneManager, or the top one) keeps it once loaded: root, SSPanel and controller;
-	// a popup's by default, a level-0 scene's in "_sceneLevel0Dict".
-	protected static T Register<T>(string sceneName, MonoBehaviour manager = null, string scenes = "_sceneDict") where T : Component
-	{
-		GameObject root = new GameObject(sceneName);
-		GameObject panel = Inactive("Panel", root.transform);
-		SSPanel ssPanel = panel.AddComponent<SSPanel>();
-		T controller = panel.AddComponent<T>();
-		((Dictionary<string, SSPanel>)Get(manager ?? SSSceneManager.Instance, scenes))[sceneName] = ssPanel;
-		return controller;
 	}
 
 	// Inspector fields holding plain child objects (arrays get six).

@@ -102,4 +102,50 @@ public abstract class GameTest
 	{
 		return (List<SSPopupData>)Get(SSSceneManager.Instance, "popupsWaiting");
 	}
+
+	// A popup scene as SSSceneManager keeps it once loaded, its controller a Popup.
+	protected static Popup Panel(string sceneName)
+	{
+		return Register<Popup>(sceneName);
+	}
+
+	// A popup that only shows its data; Ok is its OK button: it hides, then answers OK.
+	protected class Popup : SSController
+	{
+		public object data;
+		bool ok;
+
+		public override void Set(object data)
+		{
+			this.data = data;
+		}
+
+		public void Ok()
+		{
+			ok = true;
+			SSSceneManager.Instance.HidePopup(true);
+		}
+
+		void OnFinishHidePanel()
+		{
+			if (ok && data is PopupPersonData) {
+				((PopupPersonData)data).OnOkClick();
+			} else if (ok && data is PopupData) {
+				((PopupData)data).OnOkClick();
+			}
+			ok = false;
+		}
+	}
+
+	// A scene as the scene manager (SSSceneManager, or the top one) keeps it once loaded: root, SSPanel and controller;
+	// a popup's by default, a level-0 scene's in "_sceneLevel0Dict".
+	protected static T Register<T>(string sceneName, MonoBehaviour manager = null, string scenes = "_sceneDict") where T : Component
+	{
+		GameObject root = new GameObject(sceneName);
+		GameObject panel = Inactive("Panel", root.transform);
+		SSPanel ssPanel = panel.AddComponent<SSPanel>();
+		T controller = panel.AddComponent<T>();
+		((Dictionary<string, SSPanel>)Get(manager ?? SSSceneManager.Instance, scenes))[sceneName] = ssPanel;
+		return controller;
+	}
 }
