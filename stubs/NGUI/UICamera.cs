@@ -6,21 +6,7 @@ using UnityEngine;
 // or any message) to a GameObject by SendMessage, as the real one does for what is under the finger.
 public class UICamera : MonoBehaviour
 {
-	public class MouseOrTouch
-	{
-		public Vector2 pos;
-		public Vector2 delta;
-		public GameObject current;
-		public GameObject pressed;
-	}
-
 	static List<UICamera> mList = new List<UICamera>();
-
-	// Object under the last touch raised.
-	public static GameObject hoveredObject;
-
-	// The touch being handled by the last event raised.
-	public static MouseOrTouch currentTouch;
 
 	// Camera of the first enabled UICamera, or null.
 	public static Camera mainCamera
@@ -56,8 +42,6 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go, bool isPressed)
 	{
 		if (go == null || !go.activeInHierarchy) return;
-		hoveredObject = go;
-		currentTouch = new MouseOrTouch { current = go, pressed = isPressed ? go : null };
 		Notify(go, "OnPress", isPressed);
 	}
 
@@ -67,7 +51,6 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return;
 		Press(go, true);
 		Press(go, false);
-		currentTouch = new MouseOrTouch { current = go, pressed = go };
 		Notify(go, "OnClick", null);
 	}
 }

@@ -21,12 +21,6 @@ public abstract class UITweener : MonoBehaviour
 	protected float mDirection = 1f;
 	float mLastRealtime = -1f;
 
-	// Raw (un-eased) progress, 0..1.
-	public float tweenFactor { get { return mFactor; } }
-
-	// True while playing towards 1.
-	public bool isForward { get { return mDirection > 0f; } }
-
 	// Called each frame with the eased factor (may leave 0..1 for the Back methods).
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -66,27 +60,6 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		OnUpdate(Ease(method, Math.Min(1f, Math.Max(0f, factor))), isFinished);
-	}
-
-	// Plays on from the current factor, forwards (to 1) or backwards (to 0).
-	public void Play(bool forward)
-	{
-		mDirection = forward ? 1f : -1f;
-		enabled = true;
-		mLastRealtime = Time.realtimeSinceStartup;
-	}
-
-	// Back to the start of the current direction.
-	public void Reset()
-	{
-		mFactor = mDirection > 0f ? 0f : 1f;
-		Sample(mFactor, false);
-	}
-
-	// Plays the other way.
-	public void Toggle()
-	{
-		Play(mDirection < 0f);
 	}
 
 	public static float Ease(Method method, float t)

@@ -7,12 +7,12 @@ public class EtceteraAndroid
 	{
 		public int id;
 		public long secondsFromNow;
-		public string title, subtitle, tickerText, extraData;
+		public string title, tickerText;
 	}
 
 	public class Alert
 	{
-		public string title, message, positiveButton;
+		public string message;
 	}
 
 	// Test hooks: what the game asked of the device.
@@ -20,12 +20,11 @@ public class EtceteraAndroid
 	public static readonly List<int> CancelledNotifications = new List<int>();
 	public static readonly List<Alert> ShownAlerts = new List<Alert>();
 	public static readonly List<string> ReviewRequests = new List<string>(); // the titles asked with
-	public static int CheckForNotificationsCount;
 	static int lastNotificationId;
 
 	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData)
 	{
-		Notification n = new Notification { id = ++lastNotificationId, secondsFromNow = secondsFromNow, title = title, subtitle = subtitle, tickerText = tickerText, extraData = extraData };
+		Notification n = new Notification { id = ++lastNotificationId, secondsFromNow = secondsFromNow, title = title, tickerText = tickerText };
 		ScheduledNotifications.Add(n);
 		return n.id;
 	}
@@ -36,16 +35,14 @@ public class EtceteraAndroid
 		CancelledNotifications.Add(notificationId);
 	}
 
-	// The device would report a notification that launched the app; here that event fires only when raised
-	// (EtceteraAndroidManager.RaiseNotificationReceived).
+	// The device would report a notification that launched the app; here no notification ever launches it.
 	public static void checkForNotifications()
 	{
-		CheckForNotificationsCount++;
 	}
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
-		ShownAlerts.Add(new Alert { title = title, message = message, positiveButton = positiveButton });
+		ShownAlerts.Add(new Alert { message = message });
 	}
 
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore = false)

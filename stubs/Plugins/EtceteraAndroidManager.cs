@@ -5,11 +5,4 @@ using UnityEngine;
 public class EtceteraAndroidManager : MonoBehaviour
 {
 	public static event Action<string> notificationReceivedEvent;
-
-	// Test/host hook: the device reports a notification (its extraData).
-	public static void RaiseNotificationReceived(string extraData)
-	{
-		if (notificationReceivedEvent != null)
-			notificationReceivedEvent(extraData);
-	}
 }

@@ -12,12 +12,10 @@ public class FacebookAndroid
 	}
 
 	// Test hooks.
-	public static bool Initialized;
 	public static readonly List<Post> Posts = new List<Post>();
 
 	public static void init(bool printKeyHash)
 	{
-		Initialized = true;
 	}
 
 	public static void postImage(byte[] image, string caption, Action<string, object> completionHandler)

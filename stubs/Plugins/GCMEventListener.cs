@@ -9,5 +9,4 @@ public class GCMEventListener : MonoBehaviour
 
 	// Test/host hooks.
 	public static void RaiseRegisterSucceed(string deviceToken) { if (onRegisterSucceedEvent != null) onRegisterSucceedEvent(deviceToken); }
-	public static void RaiseRegisterError(string error) { if (onRegisterErrorEvent != null) onRegisterErrorEvent(error); }
 }

@@ -2,12 +2,11 @@
 public class GCMManager
 {
 	// Test hooks: the last registration asked for.
-	public static string SenderId, Title, ActivityName;
+	public static string SenderId, Title;
 
 	public static void Init(string senderId, string title, string activityName)
 	{
 		SenderId = senderId;
 		Title = title;
-		ActivityName = activityName;
 	}
 }

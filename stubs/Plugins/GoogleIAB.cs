@@ -4,14 +4,12 @@ using System.Collections.Generic;
 public class GoogleIAB
 {
 	// Test hooks: what the game asked of the store.
-	public static string PublicKey;
 	public static readonly List<string[]> InventoryQueries = new List<string[]>();
 	public static readonly List<string> PurchaseRequests = new List<string>();
 	public static readonly List<string> ConsumeRequests = new List<string>();
 
 	public static void init(string publicKey)
 	{
-		PublicKey = publicKey;
 	}
 
 	// The answer (GoogleIABManager.RaiseQueryInventorySucceeded/Failed) comes only when raised.

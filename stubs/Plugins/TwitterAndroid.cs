@@ -4,12 +4,10 @@ using System.Collections.Generic;
 public class TwitterAndroid
 {
 	// Test hooks.
-	public static string ConsumerKey; // set by init
 	public static readonly List<string> StatusUpdates = new List<string>();
 
 	public static void init(string consumerKey, string consumerSecret)
 	{
-		ConsumerKey = consumerKey;
 	}
 
 	public static void postStatusUpdate(string status, byte[] image)

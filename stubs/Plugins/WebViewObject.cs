@@ -8,9 +8,6 @@ public class WebViewObject : MonoBehaviour
 
 	// Test hooks.
 	public static readonly List<string> LoadedUrls = new List<string>();
-	public bool initialized;
-	public string url;
-	public int left, top, right, bottom;
 	readonly Queue<WebViewObjectMessage> messages = new Queue<WebViewObjectMessage>();
 
 	public bool visibility { get; set; }
@@ -34,21 +31,15 @@ public class WebViewObject : MonoBehaviour
 
 	public void Init(string name = null)
 	{
-		initialized = true;
 	}
 
 	public void LoadURL(string url)
 	{
-		this.url = url;
 		LoadedUrls.Add(url);
 	}
 
 	public void SetVisibleWithMargins(int left, int top, int right, int bottom)
 	{
-		this.left = left;
-		this.top = top;
-		this.right = right;
-		this.bottom = bottom;
 		visibility = true;
 	}
 

@@ -15,11 +15,7 @@ namespace UnityEngine
 			Console.WriteLine("[AndroidJava] new " + className + "(" + Join(args) + ")");
 		}
 
-		public void Call(string methodName, params object[] args) { Log("Call", methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { Log("Call", methodName, args); return default(T); }
 		public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { Log("CallStatic", methodName, args); return default(T); }
-		public T GetStatic<T>(string fieldName) { Log("GetStatic", fieldName, null); return default(T); }
 
 		void Log(string kind, string name, object[] args)
 		{

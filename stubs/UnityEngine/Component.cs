@@ -20,33 +20,20 @@ namespace UnityEngine
 			set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
 		}
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.tag == t; }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() where T : Component { return m_GameObject.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, value, options); }
 
 		// component shortcuts (Unity 4)
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Behaviour : Component
@@ -119,8 +106,6 @@ namespace UnityEngine
 			return CoroutineScheduler.Start(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { CoroutineScheduler.Stop(this, methodName); }
-		public void StopCoroutine(IEnumerator routine) { CoroutineScheduler.Stop(this, routine); }
-		public void StopCoroutine(Coroutine routine) { CoroutineScheduler.Stop(routine); }
 		public void StopAllCoroutines() { CoroutineScheduler.StopAll(this); }
 
 		// --- Invoke ---
@@ -128,10 +113,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { FrameRunner.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { FrameRunner.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { FrameRunner.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return FrameRunner.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return FrameRunner.IsInvoking(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	// Finds and calls the scripts' methods by name (public or private), as the engine does.

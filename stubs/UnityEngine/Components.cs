@@ -7,17 +7,7 @@ namespace UnityEngine
 {
 	public sealed class AnimationState
 	{
-		public string name { get; set; }
-		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public float length { get; set; }
-		public bool enabled { get; set; }
-		public float weight { get; set; }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 	}
 
 	// No animation clips exist in this build: Play finds nothing and returns false, nothing ever plays.
@@ -25,21 +15,16 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 
-		public bool playAutomatically { get; set; } = true;
 		public bool isPlaying { get { return false; } }
-		public bool IsPlaying(string name) { return false; }
 		public bool Play() { return false; }
 		public bool Play(string animation) { return false; }
-		public void CrossFade(string animation) { }
-		public void CrossFade(string animation, float fadeLength) { }
 		public void Stop() { }
-		public void Stop(string name) { }
 
 		public AnimationState this[string name]
 		{
 			get
 			{
-				if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState { name = name };
+				if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState();
 				return s;
 			}
 		}
@@ -51,9 +36,6 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
 		// The first enabled camera tagged "MainCamera" on an active object.
@@ -84,15 +66,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			Vector2 half = HalfExtent(local.z);
-			float sx = half.x == 0f ? 0f : (local.x / half.x + 1f) * 0.5f * Screen.width;
-			float sy = half.y == 0f ? 0f : (local.y / half.y + 1f) * 0.5f * Screen.height;
-			return new Vector3(sx, sy, local.z);
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -115,17 +88,10 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material m_Material;
-		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 		public Material material
 		{
 			get { return m_Material ?? (m_Material = new Material { name = "Default-Material" }); }
 			set { m_Material = value; }
-		}
-		public Material[] materials
-		{
-			get { return new[] { material }; }
-			set { m_Material = value != null && value.Length > 0 ? value[0] : null; }
 		}
 	}
 
@@ -134,14 +100,12 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		Mesh m_Mesh;
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Clear() { }
@@ -149,8 +113,6 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit { get; set; } = true;
-		public bool enabled { get; set; } = true;
 		public void ClearParticles() { }
 	}
 
@@ -160,8 +122,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 		// Clips played with PlayOneShot, most recent last.
 		public readonly List<AudioClip> OneShots = new List<AudioClip>();
@@ -170,7 +130,6 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { OneShots.Add(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { OneShots.Add(clip); }
 	}
 
 	public sealed class AudioListener : Behaviour { }
@@ -178,13 +137,10 @@ namespace UnityEngine
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject { get; set; }
-		public Collider collider { get; set; }
-		public Transform transform { get { return gameObject != null ? gameObject.transform : null; } }
 	}
 }

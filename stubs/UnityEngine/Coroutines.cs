@@ -23,9 +23,6 @@ namespace UnityEngine
 		// Done after the next frame.
 		public AsyncOperation() { m_DoneFrame = Time.frameCount + 1; }
 		public bool isDone { get { return Time.frameCount >= m_DoneFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -141,12 +138,6 @@ namespace UnityEngine
 			foreach (Coroutine co in s_All.ToArray())
 				if (ReferenceEquals(co.m_Owner, owner) && co.m_MethodName != null && co.m_MethodName == methodName) Kill(co);
 		}
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_All.ToArray())
-				if (ReferenceEquals(co.m_Owner, owner) && co.m_Routine == routine) Kill(co);
-		}
-		internal static void Stop(Coroutine co) { if (co != null && !co.m_Done) Kill(co); }
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_All.ToArray())

@@ -10,20 +10,17 @@ namespace UnityEngine
 		internal static double s_Time, s_RealTime, s_LevelTime;
 		public static float time { get { return (float)s_Time; } }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup { get { return (float)s_RealTime; } }
 		public static float timeSinceLevelLoad { get { return (float)s_LevelTime; } }
 		public static int frameCount { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Reset()
 		{
 			s_Time = s_RealTime = s_LevelTime = 0;
-			deltaTime = unscaledDeltaTime = 0f;
+			deltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
@@ -55,7 +52,6 @@ namespace UnityEngine
 		public static void Step(float dt = 1f / 30f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.s_Time += Time.deltaTime;
 			Time.s_LevelTime += Time.deltaTime;
@@ -160,10 +156,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 		}
 		static void RunInvokes()
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine
 		bool m_ActiveSelf = true;
 		Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -21,7 +20,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
@@ -114,21 +112,11 @@ namespace UnityEngine
 		{
 			return m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray();
 		}
-		public Component[] GetComponents(Type type)
-		{
-			return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
-		}
 
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : null;
-		}
-		public Component GetComponentInChildren(Type type)
-		{
-			var list = new List<Component>();
-			Collect(type, false, list);
-			return list.Count > 0 ? list[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
@@ -137,26 +125,11 @@ namespace UnityEngine
 			Collect(typeof(T), includeInactive, list);
 			return list.Cast<T>().ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			Collect(type, includeInactive, list);
-			return list.ToArray();
-		}
 		internal void Collect(Type type, bool includeInactive, List<Component> list)
 		{
 			if (!includeInactive && !activeInHierarchy) return;
 			foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
 			foreach (Transform child in m_Transform.ChildList()) child.gameObject.Collect(type, includeInactive, list);
-		}
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return null;
 		}
 
 		// --- messages ---
@@ -169,25 +142,6 @@ namespace UnityEngine
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool got = Broadcast(methodName, parameter);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		bool Broadcast(string methodName, object parameter)
-		{
-			if (!activeInHierarchy) return false;
-			bool got = Messages.Send(this, methodName, parameter);
-			foreach (Transform child in m_Transform.ChildList()) got |= child.gameObject.Broadcast(methodName, parameter);
-			return got;
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			bool got = false;
@@ -199,11 +153,8 @@ namespace UnityEngine
 		// --- component shortcuts (Unity 4) ---
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		// --- Find ---
 		public static GameObject Find(string name)

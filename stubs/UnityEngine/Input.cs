@@ -5,11 +5,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
 	}
 
 	public static class Input
@@ -19,11 +15,8 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 
-		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 		public static bool GetMouseButton(int button) { return s_Buttons.Contains(button); }
-		public static bool GetMouseButtonDown(int button) { return s_ButtonsDown.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return s_ButtonsUp.Contains(button); }
 
 		// Stand-in controls: press or release a key / mouse button; Down/Up last until NextFrame().

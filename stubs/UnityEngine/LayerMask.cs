@@ -11,8 +11,6 @@ namespace UnityEngine
 		};
 		static int s_NextUser = 8;
 
-		public int value;
-
 		public static int NameToLayer(string layerName)
 		{
 			if (layerName == null) return -1;
@@ -25,8 +23,5 @@ namespace UnityEngine
 				return s_NextUser++;
 			}
 		}
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.value = intVal; return m; }
 	}
 }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 }

@@ -91,14 +91,6 @@ namespace UnityEngine
 			FrameRunner.RefreshActivation(clone);
 			return go != null ? (Object)clone : map[comp];
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject g ? g.transform : ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
 
 		static object CloneShallow(object o)
 		{

@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+	public enum FilterMode { Bilinear = 1 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
 	public class Texture : Object
@@ -35,7 +35,6 @@ namespace UnityEngine
 		}
 
 		public Color GetPixel(int x, int y) { return m_Pixels[Wrap(y, height) * width + Wrap(x, width)]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
 
 		int Wrap(int i, int size)
 		{
@@ -54,8 +53,6 @@ namespace UnityEngine
 			return Color.Lerp(bottom, top, ty);
 		}
 
-		public Color[] GetPixels() { return GetPixels(0); }
-
 		// Level 0 is the image; a smaller mip level is sampled from it (nearest texel).
 		public Color[] GetPixels(int miplevel)
 		{
@@ -67,8 +64,6 @@ namespace UnityEngine
 					res[y * w + x] = m_Pixels[(y * height / h) * width + x * width / w];
 			return res;
 		}
-
-		public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
 
 		// Only level 0 is kept (smaller levels are not stored here).
 		public void SetPixels(Color[] colors, int miplevel)
@@ -104,15 +99,5 @@ namespace UnityEngine
 		}
 
 		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
-
-		// Takes the size from a PNG header (pixels are not decoded: the texture is left blank at that size).
-		public bool LoadImage(byte[] data)
-		{
-			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return false;
-			Resize(ReadBigEndian(data, 16), ReadBigEndian(data, 20));
-			return true;
-		}
-
-		static int ReadBigEndian(byte[] b, int i) { return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3]; }
 	}
 }

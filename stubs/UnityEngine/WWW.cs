@@ -70,17 +70,13 @@ namespace UnityEngine
 			finally { m_Done = true; }
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
 		// No image decoding here: a blank texture stands for the downloaded image.
 		public Texture2D texture { get { return m_Texture ?? (m_Texture = new Texture2D(8, 8)); } }
 
 		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 
 		public void Dispose() { }
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { easeInQuad, easeOutCubic, linear }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	static readonly List<iTween> running = new List<iTween>();
 

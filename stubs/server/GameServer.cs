@@ -27,7 +27,6 @@ public class GameServer
 		public string InviteCode;
 		public bool UsedInvitation;
 		public int Invited;
-		public string PushToken;
 		public HashSet<int> UsedWords = new HashSet<int>();
 		public List<JsonNode> PendingBonuses = new List<JsonNode>();
 	}
@@ -182,7 +181,6 @@ public class GameServer
 		switch (path)
 		{
 			case "/api/0/user_push.json":
-				user.PushToken = Get(form, "push_token");
 				return Ok(new JsonObject());
 			case "/api/0/words.json": return Word(user, Get(form, "word"));
 			case "/api/0/keywords_list.json": return KeywordList(user);
