@@ -122,6 +122,9 @@ public class AppSystemJobsTest : ProcessorTest
 		Assert.Equal(EventData.EVENT_DOUBLE_MILK, EventData.Instance.getEventType());
 		Assert.True(DataLogic.IsInEvent(5));
 		Assert.False(DataLogic.IsInEvent(1));
+
+		EventData.Instance.LoadFromJson(EventJson(EventData.EVENT_TEXTURE.Length, -3600, 3600));	// a type past the known ones is no event
+		Assert.Equal(-1, EventData.Instance.getEventType());
 	}
 
 	[Fact]
@@ -368,14 +371,6 @@ public class AppSystemJobsTest : ProcessorTest
 	#endregion
 
 	#region 15. back key
-	static void PressBack()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		FrameRunner.Step();
-		Input.SetKey(KeyCode.Escape, false);
-		FrameRunner.Step();
-	}
-
 	[Fact]
 	public void BackKeyOnTheMainScreenQuits()
 	{
@@ -474,6 +469,12 @@ public class AppSystemJobsTest : ProcessorTest
 		Assert.Equal("PopupEventPanel", popups[1].sceneName);
 		PopupEventData shown = (PopupEventData)popups[1].data;
 		Assert.Equal("egg_x2", shown.eventTexture);
+		PopupEventController eventPopup = Add<PopupEventController>();	// its picture, shipped beside the game
+		eventPopup.eventNote = Add<UISysFontLabel>();
+		eventPopup.eventLimitTime = Add<UISysFontLabel>();
+		eventPopup.eventImg = Add<UITexture>();
+		eventPopup.Set(shown);
+		RunUntil(() => eventPopup.eventImg.mainTexture != null);
 		shown.OnImageClick();
 		Assert.Equal(new[] { "http://example.com/event" }, Application.OpenedURLs);
 	}

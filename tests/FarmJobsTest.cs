@@ -41,7 +41,7 @@ public class FarmJobsTest : FarmTest
 		TouchController.Instance.TouchObject(hen.gameObject, Vector3.zero);
 		Assert.Equal(Localization.instance.Get("wait_grow_animal_touch"), NoticeText());
 		TouchController.Instance.TouchObject(broiler.gameObject, Vector3.zero);
-		Assert.Equal(Localization.instance.Get("wait_truck_animal_touch"), NoticeText());
+		Assert.Equal("The truck is not here to take the meat. Wait for it to come.", NoticeText());
 		Assert.Equal(eggs, DataLogic.GetFoodQuantity(4));
 		Assert.Equal(chicken, DataLogic.GetFoodQuantity(1));
 
@@ -86,7 +86,13 @@ public class FarmJobsTest : FarmTest
 		EventData.Instance.event_type = EventData.EVENT_DOUBLE_EGG;
 		EventData.Instance.from_local = DateTime.Now.AddHours(-1);
 		EventData.Instance.to_local = DateTime.Now.AddHours(1);
-		Popup popup = Panel("PopupPanel");
+		Popup popup = Panel("PopupPanel"), warehouse = Register<Popup>("WareHousePanel", null, "_sceneLevel0Dict");
+		SSPanel header = gamePanel.gameObject.AddComponent<SSPanel>();	// the GamePanel, shown as the app shows it after Top
+		header.transform.parent = new GameObject("GamePanel").transform;
+		((Dictionary<string, SSPanel>)Get(SSSceneManager.Instance, "_sceneDict"))["GamePanel"] = header;
+		Set(SSSceneManager.Instance, "_currentLevel", 0);	// as the closed Opening leaves it
+		SSSceneManager.Instance.ShowPopup("GamePanel", null);
+		FrameRunner.Run(1f);
 		AgriProduct hen = Animals(3)[0];
 
 		TouchController.Instance.TouchObject(hen.gameObject, Vector3.zero);
@@ -96,6 +102,12 @@ public class FarmJobsTest : FarmTest
 		Assert.True(hen.isAdult() && hen.isLiving);
 		Assert.Equal(1, hen.foodQuantity);	// the refused harvest is not multiplied again on the next tap
 		Assert.Equal(Localization.instance.Get("full_warehouse"), ((PopupData)popup.data).popupContent);
+
+		popup.Ok();
+		FrameRunner.Run(1f);
+		Assert.True(warehouse.gameObject.activeInHierarchy);
+		Assert.True(header.gameObject.activeInHierarchy);
+		Assert.Same(header, SSSceneManager.Instance.currentPanel);
 	}
 
 	[Fact]
@@ -118,11 +130,20 @@ public class FarmJobsTest : FarmTest
 	{
 		CreateFarm(Saved(101, false), Saved(301, false), Saved(501, false));
 		DataLogic.SetTicket(50);
-		Popup confirm = Panel("PersonConfirmPanel"), unlocked = Panel("PopupPanel");
+		PersonConfirmController confirm = Confirm();
+		Popup unlocked = Panel("PopupPanel");
 
 		logic.SendMessage("OnTimeButtonClick");
 		FrameRunner.Run(1f);
-		confirm.Ok();
+		PressBack();	// Back closes the confirm: neither OK nor Cancel
+		FrameRunner.Run(1f);
+		Assert.False(confirm.gameObject.activeInHierarchy);
+		Assert.Equal(50, DataLogic.UserTicket);
+		Assert.Equal(0, AllAnimals().Count(a => a.isAdult()));
+
+		logic.SendMessage("OnTimeButtonClick");
+		FrameRunner.Run(1f);
+		confirm.SendMessage("OnOkClick");
 		FrameRunner.Run(1f);
 
 		Assert.Equal(45, DataLogic.UserTicket);
@@ -248,6 +269,15 @@ public class FarmJobsTest : FarmTest
 			"workerLevels", "workerName", "workerPrice", "workerDescription", "workerSprite", "workerBuyButton", "fieldMaxLevel", "workerMaxLevel");
 		viewer.fieldPrice.gameObject.AddComponent<UILabelAutoSize>();
 		return levelup;
+	}
+
+	// The PersonConfirmPanel as loaded before.
+	PersonConfirmController Confirm()
+	{
+		PersonConfirmController confirm = Register<PersonConfirmController>("PersonConfirmPanel");
+		Wire(confirm, "coinImage", "dialogRoot", "buttonsObj");
+		Set(confirm, "price", Child<UILabel>(confirm.gameObject, "Price").gameObject.AddComponent<LabelAlignCenter>());
+		return confirm;
 	}
 
 	string NoticeText()

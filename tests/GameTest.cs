@@ -52,6 +52,15 @@ public abstract class GameTest
 		}
 	}
 
+	// The Back key, pressed and let go.
+	protected static void PressBack()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		FrameRunner.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		FrameRunner.Step();
+	}
+
 	protected static T Add<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();

@@ -6,7 +6,7 @@ using Xunit;
 
 // The menu's jobs (jobs.md §1 Menu, 44-54), past the tutorial, with the first scene's managers; the boot
 // itself (AppController.Start and what follows, jobs 1-13) is not run here.
-public class MenuJobsTest : GameTest, IDisposable
+public class MenuJobsTest : FarmTest, IDisposable
 {
 	const string WORD_TICKETS = "ぎんさじ";	// item 1001 (tickets) x3 (stubs/server/settings.json)
 	const string WORD_FOOD = "ばんえい";	// food 3 x5
@@ -162,20 +162,13 @@ public class MenuJobsTest : GameTest, IDisposable
 	[Fact]
 	public void InvitationCodeIsSharedWithTheInviteImage()
 	{
-		string image = Path.Combine(Application.streamingAssetsPath, "invite_share_image.png");
-		Directory.CreateDirectory(Application.streamingAssetsPath);
-		File.WriteAllBytes(image, new Texture2D(2, 2).EncodeToPNG());
 		File.Delete(Path.Combine(Application.persistentDataPath, "invite_share_image.png"));
 		UserRegData.Instance.invitationCode = "ABCD2345";
 		InvitationSSController invitation = Invitation("");
 		KeywordSSController keyword = Keyword("");
 
-		try {
-			invitation.SendMessage("OnFbClick");
-			keyword.SendMessage("OnTwClick");
-		} finally {
-			File.Delete(image);
-		}
+		invitation.SendMessage("OnFbClick");
+		keyword.SendMessage("OnTwClick");
 
 		Assert.Equal("Play Ginsaji Farm 2 with my invitation code ABCD2345 and get tickets! " + Global.FACEBOOK_LINK, FacebookAndroid.Posts[0].caption);
 		Assert.NotNull(FacebookAndroid.Posts[0].image);
@@ -232,8 +225,17 @@ public class MenuJobsTest : GameTest, IDisposable
 	public void ShareBonusIsPaidOncePerNetwork()
 	{
 		SettingController setting = Setting();
-		FrameRunner.Step();
+		SSSceneManager.Instance.ShowPopup("SettingPanel", null);
+		RunUntil(() => !(bool)Get(SSSceneManager.Instance, "_isShowing"));
 
+		setting.SendMessage("OnFbClick");
+		FacebookAndroid.RaisePostCompleted("network", null);	// a failed post is given up: no bonus, Back works again
+		Assert.Equal(50, DataLogic.UserTicket);
+		PressBack();
+		RunUntil(() => !setting.gameObject.activeInHierarchy);
+
+		SSSceneManager.Instance.ShowPopup("SettingPanel", null);
+		RunUntil(() => setting.gameObject.activeInHierarchy);
 		setting.SendMessage("OnFbClick");
 		FacebookAndroid.RaisePostCompleted(null, null);
 		setting.SendMessage("OnFbClick");
@@ -335,9 +337,9 @@ public class MenuJobsTest : GameTest, IDisposable
 	public void TicketsAreAddedOnlyForAPaidPurchaseThenConsumed()
 	{
 		TicketItemController item = TicketShop(true);
+		Assert.Contains(Global.productIdentifiers, GoogleIAB.InventoryQueries);	// asked as soon as billing is up
 
 		item.OnBuyClick();
-		Assert.Equal(Global.productIdentifiers, GoogleIAB.InventoryQueries[0]);
 		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), Skus());
 
 		Assert.Equal("ginsaji2china_ticket_1", GoogleIAB.PurchaseRequests[0]);
@@ -377,7 +379,7 @@ public class MenuJobsTest : GameTest, IDisposable
 		GameObject panel = new GameObject("Panel");
 		panel.transform.parent = root.transform;
 		SSPanel ssPanel = panel.AddComponent<SSPanel>();
-		((Dictionary<string, SSPanel>)Get(SSSceneManager.Instance, "_sceneDict")).Add(scene, ssPanel);
+		((Dictionary<string, SSPanel>)Get(SSSceneManager.Instance, "_sceneDict"))[scene] = ssPanel;
 		return panel.AddComponent<T>();
 	}
 
@@ -444,7 +446,7 @@ public class MenuJobsTest : GameTest, IDisposable
 
 	SettingController Setting()
 	{
-		SettingController setting = Popup<SettingController>("SettingPanel");
+		SettingController setting = Panel<SettingController>("SettingPanel");
 		foreach (string field in new[] { "seButton", "bgmButton", "pushButton" }) {
 			ButtonOnOff button = Made(new GameObject(field)).AddComponent<ButtonOnOff>();
 			Set(button, "target", setting.gameObject);
@@ -480,10 +482,18 @@ public class MenuJobsTest : GameTest, IDisposable
 	}
 
 	// The shop's first item (10 tickets) and its list; billing as the store reported it at start.
+	// The store answers the app's start (GoogleIAB.init) through the GamePanel's handlers.
 	TicketItemController TicketShop(bool billingSupported)
 	{
-		Global.billingSupported = billingSupported;
 		Global.productList = null;
+		GameObject panel = Made(Inactive("GamePanel"));
+		WireGamePanel(panel.AddComponent<GamePanelController>());
+		panel.SetActive(true);
+		if (billingSupported) {
+			GoogleIABManager.RaiseBillingSupported();
+		} else {
+			GoogleIABManager.RaiseBillingNotSupported("unavailable");
+		}
 		TicketListController list = Popup<TicketListController>("TicketList");
 		TicketItemController item = Popup<TicketItemController>("TicketItem");
 		item.Id = "ginsaji2china_ticket_1";

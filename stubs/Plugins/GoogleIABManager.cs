@@ -15,6 +15,8 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<string> consumePurchaseFailedEvent;
 
 	// Test/host hooks.
+	public static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
+	public static void RaiseBillingNotSupported(string error) { if (billingNotSupportedEvent != null) billingNotSupportedEvent(error); }
 	public static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
 	public static void RaisePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	public static void RaisePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }

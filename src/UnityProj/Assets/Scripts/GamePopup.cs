@@ -17,7 +17,6 @@ public class GamePopup : MonoBehaviour
 
     void OnGoWareHouseClick() {
         if (SSSceneManager.Instance != null) {
-            SSSceneManager.Instance.HidePopup(true);
             SSSceneManager.Instance.ShowSceneLevel0("WareHousePanel", gameObject, "bgm4", true);
         }       
     }

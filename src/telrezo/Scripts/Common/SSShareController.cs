@@ -100,8 +100,7 @@ public class SSShareController : SSController
 		if (string.IsNullOrEmpty(error)) {
 			FBPostImgOk(error, result);
 		} else {
-			sharing = null;
-			facebookComposerCompletedEvent(false);
+			OnTextInputCancelClick();	// a failed post ends as the post given up
 		}
 	}
 

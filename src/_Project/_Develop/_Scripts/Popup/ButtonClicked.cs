@@ -1,8 +1,9 @@
 /// <summary>
-/// The button that closed a popup. OK is the default: a NO_HIDE popup's OK calls back without setting it.
+/// The button that closed a popup. NONE, the default, is a popup closed by the Back key: neither OK nor Cancel.
 /// </summary>
 public enum ButtonClicked
 {
+	NONE,
 	OK,
 	CANCEL
 }

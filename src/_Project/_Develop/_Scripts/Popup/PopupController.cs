@@ -181,8 +181,8 @@ public class PopupController : SSController
 	/// </summary>
 	protected virtual void OnOkClick()
 	{
+		clicked		= ButtonClicked.OK;
 		if(this.m_PopupData.hideType != HideType.NO_HIDE){
-			clicked		= ButtonClicked.OK;
 			Close();
 		}
 		else{
@@ -197,8 +197,8 @@ public class PopupController : SSController
 	/// </summary>
 	protected virtual void OnCancelClick()
 	{
+		clicked		= ButtonClicked.CANCEL;
 		if(this.m_PopupData.hideType != HideType.NO_HIDE){
-			clicked		= ButtonClicked.CANCEL;
 			Close();
 		}
 		else{

@@ -53,7 +53,7 @@ public class EventData {
         url = json.GetField("link_url").str;
         event_type = (int)json.GetField("event_type").n;
 
-        if (this.event_type < 0 || this.event_type > EVENT_TEXTURE.Length)
+        if (this.event_type < 0 || this.event_type >= EVENT_TEXTURE.Length)
         {
             this.event_type = -1;
         }
