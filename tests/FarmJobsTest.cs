@@ -130,20 +130,11 @@ public class FarmJobsTest : FarmTest
 	{
 		CreateFarm(Saved(101, false), Saved(301, false), Saved(501, false));
 		DataLogic.SetTicket(50);
-		PersonConfirmController confirm = Confirm();
-		Popup unlocked = Panel("PopupPanel");
+		Popup confirm = Panel("PersonConfirmPanel"), unlocked = Panel("PopupPanel");
 
 		logic.SendMessage("OnTimeButtonClick");
 		FrameRunner.Run(1f);
-		PressBack();	// Back closes the confirm: neither OK nor Cancel
-		FrameRunner.Run(1f);
-		Assert.False(confirm.gameObject.activeInHierarchy);
-		Assert.Equal(50, DataLogic.UserTicket);
-		Assert.Equal(0, AllAnimals().Count(a => a.isAdult()));
-
-		logic.SendMessage("OnTimeButtonClick");
-		FrameRunner.Run(1f);
-		confirm.SendMessage("OnOkClick");
+		confirm.Ok();
 		FrameRunner.Run(1f);
 
 		Assert.Equal(45, DataLogic.UserTicket);
@@ -156,16 +147,27 @@ public class FarmJobsTest : FarmTest
 	{
 		CreateFarm(Saved(101, false));
 		DataLogic.SetTicket(2);
-		Popup confirm = Panel("PersonConfirmPanel"), tickets = Panel("PopupTicketPanel");
+		PersonConfirmController confirm = Confirm();
+		Popup tickets = Panel("PopupTicketPanel");
 
 		logic.SendMessage("OnTimeButtonClick");
 		FrameRunner.Run(1f);
-		confirm.Ok();
+		confirm.SendMessage("OnOkClick");
 		FrameRunner.Run(1f);
 
 		Assert.Equal(2, DataLogic.UserTicket);
 		Assert.False(AllAnimals()[0].isAdult());
 		Assert.Equal(string.Format(Localization.instance.Get("not_enough_ticket"), 5), ((PopupData)tickets.data).popupContent);
+
+		PressBack();	// the offer closed; the same confirm again, closed by Back: neither OK nor Cancel
+		FrameRunner.Run(1f);
+		tickets.data = null;
+		logic.SendMessage("OnTimeButtonClick");
+		FrameRunner.Run(1f);
+		PressBack();
+		FrameRunner.Run(1f);
+		Assert.False(confirm.gameObject.activeInHierarchy);
+		Assert.Null(tickets.data);
 	}
 
 	[Fact]

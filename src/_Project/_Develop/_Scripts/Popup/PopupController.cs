@@ -132,6 +132,7 @@ public class PopupController : SSController
 	public override void Set( System.Object data )
 	{
 		m_PopupData = (PopupData) data;
+		clicked		= ButtonClicked.NONE;
 		if(m_PopupData == null){
 			return;
 		}

@@ -65,6 +65,7 @@ public class PopupPersonController : SSController
 	public override void Set( System.Object data )
 	{
 		m_PopupData = (PopupPersonData) data;
+		clicked		= ButtonClicked.NONE;
 
 		switch ( m_PopupData.popupType ){
 		case PopupPersonType.OK:
