@@ -39,13 +39,20 @@ public abstract class FarmTest : GameTest
 	protected void CreateFarm(params AgriProductInfo[] saved)
 	{
 		UnityEngine.Object.DestroyImmediate(FirstScene.Create().gameObject);
-		GameObject panelObj = Inactive("GamePanel");
-		gamePanel = panelObj.AddComponent<GamePanelController>();
-		WireGamePanel(gamePanel);
-		panelObj.SetActive(true);
+		gamePanel = NewGamePanel();
 		FarmScene(Add<GameUIController>("Game"), saved);
 		FrameRunner.Step();
 		FrameRunner.Step();
+	}
+
+	// The GamePanel scene's controller, woken with its fields wired.
+	protected static GamePanelController NewGamePanel()
+	{
+		GameObject panelObj = Inactive("GamePanel");
+		GamePanelController panel = panelObj.AddComponent<GamePanelController>();
+		WireGamePanel(panel);
+		panelObj.SetActive(true);
+		return panel;
 	}
 
 	protected static void WireGamePanel(GamePanelController panel)

@@ -481,14 +481,12 @@ public class MenuJobsTest : FarmTest, IDisposable
 		return pr;
 	}
 
-	// The shop's first item (10 tickets) and its list; billing as the store reported it at start.
-	// The store answers the app's start (GoogleIAB.init) through the GamePanel's handlers.
+	// The shop's first item (10 tickets) and its list; billing as the store reported it at start (GoogleIAB.init),
+	// through the GamePanel's handlers.
 	TicketItemController TicketShop(bool billingSupported)
 	{
 		Global.productList = null;
-		GameObject panel = Made(Inactive("GamePanel"));
-		WireGamePanel(panel.AddComponent<GamePanelController>());
-		panel.SetActive(true);
+		Made(NewGamePanel().gameObject);
 		if (billingSupported) {
 			GoogleIABManager.RaiseBillingSupported();
 		} else {
