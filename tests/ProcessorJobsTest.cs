@@ -235,6 +235,32 @@ public class ProcessorJobsTest : ProcessorTest
 		Assert.NotNull(processor.Processors[0].ProcessingInfos[5]);
 	}
 
+	[Fact]
+	public void SlotsWhoseTimeEndsInTheSameFrameAreAllDone()
+	{
+		Process(0);
+		Process(0);
+		ProcessorProcessingInfo[] infos = processor.Processors[0].ProcessingInfos;
+		infos[0].endTime = infos[1].endTime = DateTime.Now.AddSeconds(-1);
+
+		FrameRunner.Step();
+
+		Assert.Equal(ProcessorProcessingInfo.STATE.Done, infos[0].State);
+		Assert.Equal(ProcessorProcessingInfo.STATE.Done, infos[1].State);
+	}
+
+	[Fact]
+	public void TheWindowTogglesOpenAndSlidesFromWhereTheSceneHoldsIt()
+	{
+		Transform sliding = (Transform)Get(window.processorWindowShowHide, "mSlidingRoot");
+		Assert.Equal(40f, sliding.localPosition.y);	// kept by the hidden window
+
+		window.processorWindowShowHide.ToggleShow();
+		FrameRunner.Run(0.5f);
+
+		Assert.Equal(40f - 98f, sliding.localPosition.y, 3);
+	}
+
 	#endregion
 
 	#region taps

@@ -20,8 +20,8 @@ public class ProcessorWindowShowHide : MonoBehaviour
 	#region MonoBehaviour methods
 	void Awake()
 	{
-		HideNow();
 		_slidingRootOriginPos = mSlidingRoot.localPosition;
+		HideNow();
 	}
 
 	public void HideNow()
@@ -135,9 +135,9 @@ public class ProcessorWindowShowHide : MonoBehaviour
 		}
 		_isAnimating = true;
 		if (_isHiding) {
-			Hide();
-		} else {
 			Show();
+		} else {
+			Hide();
 		}
 	}
 	

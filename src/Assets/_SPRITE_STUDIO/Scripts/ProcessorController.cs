@@ -141,7 +141,7 @@ public class ProcessorController : SSController
 		List<ProcessorProcessorInfo> onScreen = this.GetProcessorInfo(this.pageManager.CurrentPage, PAGE_SIZE);
 		foreach (ProcessorProcessorInfo processor in onScreen)
 		{
-			needUpdateView = needUpdateView || processor.UpdateInfo();
+			needUpdateView = processor.UpdateInfo() || needUpdateView;
 			if (processor == currentProcessor)
 			{
 				for (int i = 0; i < 6; i++)
@@ -334,6 +334,7 @@ public class ProcessorController : SSController
 		this.pageManager.GoTo (this.pageManager.MaxPage);
 		this.BuildProcess (id);
 		SetPersonsFreeID ();
+		freePersons.RemoveAll(runningPersons.ContainsKey);
     }
 
 	// Xayra ra khi click nâng cấp thanh cong

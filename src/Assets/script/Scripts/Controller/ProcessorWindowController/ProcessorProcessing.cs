@@ -62,6 +62,12 @@ public class ProcessorProcessing : MonoBehaviour
 			}
 		}
 
+		DLevelProcessor levelProcessor = DataLogic.GetLevelProcessorNow(ProcessorWindowController.Instance.GetCurrentProcessorId());
+		if(levelProcessor != null)
+		{
+			totalTime = totalTime * levelProcessor.process_time_percent / 100f;
+		}
+
 		float halfTimePercent = 1f;
 		if(EventData.Instance.IsInEvent() && EventData.Instance.getEventType() == EventData.EVENT_HALF_TIME)
 		{

@@ -23,7 +23,7 @@ public class ProcessorProcessingInfo {
 	
 	public bool Update() {
 		if (state == STATE.Progressing) {
-			int second = (int)(endTime.Subtract(DateTime.Now)).TotalSeconds;
+			double second = (endTime.Subtract(DateTime.Now)).TotalSeconds;
 			if (second < 0) {
 				state = STATE.Done;
 				return true;

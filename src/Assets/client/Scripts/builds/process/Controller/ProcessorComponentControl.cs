@@ -12,7 +12,7 @@ public class ProcessorComponentControl : MonoBehaviour {
 		icon.spriteName = "f" + _id.ToString();
 		number.text = "x" + _number.ToString();
 		total.text = _total.ToString();
-		if (_number < _total) {
+		if (_number <= _total) {
 			number.color = new Color(0.0f, 0.0f, 0.0f, 1.0f);
 		} else {
 			number.color = new Color(1.0f, 0.0f, 0.0f, 1.0f);

@@ -32,7 +32,7 @@ public class ProcessorProcessorInfo
 			
 			if (info !=null)
 			{
-				changeState = changeState || info.Update();
+				changeState = info.Update() || changeState;
 			}
 		}
 		
