@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -122,6 +123,11 @@ public class AppSystemJobsTest : ProcessorTest
 		Assert.Equal(EventData.EVENT_DOUBLE_MILK, EventData.Instance.getEventType());
 		Assert.True(DataLogic.IsInEvent(5));
 		Assert.False(DataLogic.IsInEvent(1));
+
+		EventData.Instance.LoadFromJson(EventJson(EventData.EVENT_DOUBLE_MILK, 3600, 7200));	// asked about before it starts
+		Assert.False(DataLogic.IsInEvent(5));
+		EventData.Instance.from_local = DateTime.Now.AddSeconds(-1);	// then its start comes
+		Assert.True(DataLogic.IsInEvent(5));
 
 		EventData.Instance.LoadFromJson(EventJson(EventData.EVENT_TEXTURE.Length, -3600, 3600));	// a type past the known ones is no event
 		Assert.Equal(-1, EventData.Instance.getEventType());
@@ -300,13 +306,13 @@ public class AppSystemJobsTest : ProcessorTest
 	public void ResumingRegistersAndFetchesTheEventAndTodaysNews()
 	{
 		UseServer();
-		PlayerPrefs.SetString("last_pr_date", DateTime.Now.AddDays(-1).ToString());
+		PlayerPrefs.SetString("last_pr_date", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
 		AppController app = FirstScene.Create();
 		FrameRunner.Step();
 		Set(app, "gamePanel", GamePanel());
 
 		FrameRunner.Pause(false);
-		RunUntil(() => EventData.Instance.hasEvent && DateTime.Parse(PlayerPrefs.GetString("last_pr_date")).Date == DateTime.Today);
+		RunUntil(() => EventData.Instance.hasEvent && DateTime.Parse(PlayerPrefs.GetString("last_pr_date"), CultureInfo.InvariantCulture).Date == DateTime.Today);
 
 		Assert.NotEmpty(PlayerPrefs.GetString("token"));
 		Assert.NotEmpty(PlayerPrefs.GetString("invite_code_key"));

@@ -67,7 +67,9 @@ public class InGameNotifity : MonoBehaviour {
 			return;
 		}
 
-		notifies[0].objReceiveMsg.SendMessage(notifies[0].funcName, notifies[0]);
+		if (notifies[0].objReceiveMsg != null) {
+			notifies[0].objReceiveMsg.SendMessage(notifies[0].funcName, notifies[0]);
+		}
 		notifies.RemoveAt(0);
 
 		CaculateTheFirstNotify();

@@ -71,5 +71,9 @@ public class SSShareCaptureController : SSShareController {
 		// Write to a file in the persistent data folder
 		string path = Application.persistentDataPath + "/screen_shot.png";
 		File.WriteAllBytes(path, bytes);
+		Destroy(tex);
+		if (captureTexture != tex) {
+			Destroy(captureTexture);
+		}
 	}
 }

@@ -81,7 +81,6 @@ public class InvitationSSController : SSShareController
             else
             {
                 userOkFlag = false;
-                SystemManager.Instance.ShowLastErrorMessage();
             }
         }
         else

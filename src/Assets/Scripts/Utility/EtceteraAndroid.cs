@@ -30,7 +30,7 @@ public class EtceteraAndroid2 : EtceteraAndroid
 
         // make sure the file size is not ever-increasing
         var size = 0L;
-        while (true)
+        while (File.Exists(path))
         {
             var fileInfo = new FileInfo(path);
             if (fileInfo.Exists)

@@ -77,7 +77,7 @@ public class NewsContainer : TouchableObject
         PreForRun();
         if(animeChildObj != null)
         {
-            StartCoroutine(ieGoOutAnimation());
+            StartCoroutine("ieGoOutAnimation");
         }
         Vector3 topLeft = _trans.localPosition;
         topLeft.x = -400;
@@ -88,7 +88,7 @@ public class NewsContainer : TouchableObject
     IEnumerator ieGoOutAnimation()
     {
         animeChildObj.animation.Play("Start");
-        yield return StartCoroutine(ieWaitForEndAnimation());
+        yield return StartCoroutine("ieWaitForEndAnimation");
         animeChildObj.animation.Play("Drive");
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 public class PrManager : MonoBehaviour {
     private const string LAST_PR_DATE = "last_pr_date";
@@ -67,13 +68,13 @@ public class PrManager : MonoBehaviour {
     void SetDateTimeNow()
     {
         lastTime = GameTime.Now;
-        PlayerPrefs.SetString(LAST_PR_DATE, lastTime.ToString());
+        PlayerPrefs.SetString(LAST_PR_DATE, lastTime.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
     void SetDateTimeFromPlayerPref(string s)
     {
-        lastTime = Convert.ToDateTime(s);
+        lastTime = Convert.ToDateTime(s, CultureInfo.InvariantCulture);
     }
 
     IEnumerator GetAdCar()

@@ -76,7 +76,10 @@ public class EventData {
         {
             return true;
         }
-        this.event_type = -1;
+        if (GameTime.Now > this.to_local)
+        {
+            this.event_type = -1;
+        }
         return false;
     }
     public int getEventType()

@@ -17,7 +17,7 @@ public class APIManager : MonoBehaviour {
 	private MetaData _LastMeta;
 
 	private static string HOST = "game-api.example/";
-	private static string PROTOCOL = "http://";
+	private static string PROTOCOL = "https://";
 	private static string DEFAUT_FORMAT = "json";
 	public static void _SetHost(string host, string protocol, int port, string site) {
 		if(!overridden) {
@@ -156,9 +156,11 @@ public class APIManager : MonoBehaviour {
 			}
 			else
 			{
+				_LastStatus = false;
 				_LastStatusCode = 503;
 			}
 		}
+		www.Dispose();
 	}
 
 	/// <summary>
@@ -229,9 +231,11 @@ public class APIManager : MonoBehaviour {
 			}
 			else
 			{
+				_LastStatus = false;
 				_LastStatusCode = 503;
 			}
 		}
+		www.Dispose();
 	}
 
 	private static string FormatUrl(string path) {
