@@ -58,6 +58,7 @@ public class FarmJobsTest : FarmTest
 		DataLogic.SetTicket(50);
 		Popup unlocked = Panel("PopupPanel");
 		Assert.True(DataLogic.BuyItem(4));	// the cow helper: milk ×2; Aikawa joins
+		Assert.NotNull(DataLogic.GetItem(4));
 		FrameRunner.Run(1f);
 		unlocked.Ok();
 		FrameRunner.Run(1f);
@@ -193,6 +194,23 @@ public class FarmJobsTest : FarmTest
 		Assert.Equal(2, DataLogic.GetCurrentLevelField(1).level);
 		Assert.Equal(4, Animals(1).Count);
 		Assert.Equal("100", ((UILabel)Get(GamePanelController.Instance, "m_Coin")).text);
+	}
+
+	[Fact]
+	public void AFieldOverItsMaximumLosesOnlyItsOwnExtraAnimals()
+	{
+		CreateFarm(Saved(101, false), Saved(101, false), Saved(101, false), Saved(501, true), Saved(501, true), Saved(501, true));
+		DLevelField henHouse = DataLogic.GetCurrentLevelField(3);
+		int max = henHouse.total_material;
+		henHouse.total_material = 1;	// its level data changed after the hens came
+		try {
+			TouchController.Instance.TouchObject(Animals(3)[0].gameObject, Vector3.zero);
+		} finally {
+			henHouse.total_material = max;
+		}
+
+		Assert.Single(Animals(3));
+		Assert.Equal(3, Animals(1).Count);
 	}
 
 	[Fact]

@@ -152,6 +152,20 @@ public class MiniGameJobsTest : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void KeptBonusFoodOverAThousandComesInPartsAndNoneIsLost()
+	{
+		DataLogic.DebugAddFood(1, 800);
+		Assert.Equal(-1, DataLogic.MiniGameAddFood(16, 600));
+		Assert.Equal(-1, DataLogic.MiniGameAddFood(16, 600));
+
+		int price;
+		DataLogic.SellInvisible(1, DataLogic.GetFoodQuantity(1), out price);
+		Assert.Equal(1000, DataLogic.GetFoodQuantity(16));
+		DataLogic.SellInvisible(16, 1000, out price);
+		Assert.Equal(200, DataLogic.GetFoodQuantity(16));
+	}
+
+	[Fact]
 	public void ScorePanelShowsTheScoresAndTheNextBonuses()
 	{
 		InScene("MiniGamePanel", "bgm8");

@@ -280,6 +280,8 @@ public class WarehouseMissionNoteJobsTest : GameTest
 		Managers();
 		WareHouseController c = WareHouse();
 		UISprite[] icons = (UISprite[])Get(c, "pageIcons");
+		Assert.True(c.HasPageAtSide(SIDE.LEFT));
+		Assert.False(c.HasPageAtSide(SIDE.RIGHT));
 
 		c.NextPage();
 		FrameRunner.Run(0.5f);

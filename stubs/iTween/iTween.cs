@@ -52,6 +52,13 @@ public class iTween : MonoBehaviour
 			t.Halt();
 	}
 
+	// Stops the tweens running on the target.
+	public static void Stop(GameObject target)
+	{
+		foreach (iTween t in target.GetComponents<iTween>())
+			t.Halt();
+	}
+
 	public static void StopByName(string name)
 	{
 		foreach (iTween t in running.ToArray())

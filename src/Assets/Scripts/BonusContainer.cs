@@ -75,12 +75,12 @@ public class BonusContainer : TouchableObject
     {
         _animeObj = animeObj;
 
-        _animationEventListener = _animeObj.GetComponent<UnityAnimationEventListener>();
-
-        _animationEventListener.action += this.UserTrigger;
-
         if (animeObj != null)
         {
+            _animationEventListener = _animeObj.GetComponent<UnityAnimationEventListener>();
+
+            _animationEventListener.action += this.UserTrigger;
+
             animeObj.transform.parent = rotationFixTransform;
             animeObj.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
             animeObj.transform.localPosition = Vector3.zero;

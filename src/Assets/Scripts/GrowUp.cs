@@ -129,7 +129,7 @@ public class GrowUp : MonoBehaviour
     private void SetColliderSmall(float x, float y, float w, float h)
     {
         BoxCollider c = (BoxCollider)collider;
-        c.center = new Vector3(0, y, 0);
+        c.center = new Vector3(x, y, 0);
         c.size = new Vector3(w, h, 1);
     }
 

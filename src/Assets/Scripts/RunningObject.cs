@@ -17,6 +17,7 @@ public class RunningObject : MonoBehaviour {
 	}
 	
 	public void SetBody(GameObject _body, Transform limitLeft, CharacterRunningController mctrl) {
+		body = _body;
 		targetPoint = limitLeft.localPosition;
 		mController = mctrl;
 	}

@@ -807,7 +807,7 @@ public class UserData
         if (itemInfoList.ContainsKey(id))
         {
             ItemInfo itemInfo = itemInfoList[id];
-            if (itemInfo.endTime <= System.DateTime.Now)
+            if (System.DateTime.Now < itemInfo.endTime)
             {
                 return itemInfo;
             }
@@ -1176,8 +1176,10 @@ public class UserData
             int[] foods = new int[minigameFood.Keys.Count];
             minigameFood.Keys.CopyTo(foods, 0);
             int addFoodId = foods[0];
-            AddFood(addFoodId, minigameFood[addFoodId]);
-            minigameFood.Remove(addFoodId);
+            int addQuantity = Mathf.Min(minigameFood[addFoodId], 1000);
+            AddFood(addFoodId, addQuantity);
+            minigameFood[addFoodId] -= addQuantity;
+            if (minigameFood[addFoodId] <= 0) minigameFood.Remove(addFoodId);
 
             isUpdateBonusMinigame = true;
         }
@@ -1191,8 +1193,10 @@ public class UserData
             int[] foods = new int[minigameFood.Keys.Count];
             minigameFood.Keys.CopyTo(foods, 0);
             int addFoodId = foods[0];
-            AddFood(addFoodId, minigameFood[addFoodId]);
-            minigameFood.Remove(addFoodId);
+            int addQuantity = Mathf.Min(minigameFood[addFoodId], 1000);
+            AddFood(addFoodId, addQuantity);
+            minigameFood[addFoodId] -= addQuantity;
+            if (minigameFood[addFoodId] <= 0) minigameFood.Remove(addFoodId);
 
             isUpdateBonusMinigame = true;
         }

@@ -93,14 +93,14 @@ public class BallMovingAnimation : MonoBehaviour
         int idx = _particleList.IndexOf(particle);
         _particleList.RemoveAt(idx);
         _moveCounter.RemoveAt(idx);
-        iTween.Stop();
+        iTween.Stop(particle);
         particle.SetActive(false);
         if (onCompleteHandle != null) onCompleteHandle(firerName);
     }
 
     void OnDisable()
     {
-        iTween.Stop();
+        iTween.Stop(movingObjFire);
     }
 
     //Fast=0.6s Normal=0.7s Slow=0.8s

@@ -21,7 +21,7 @@ public class PitcherController : MonoBehaviour
                 break;
             case YakyuuController.State.Round:
 			{
-                StartCoroutine(ieThrow());                
+                StartCoroutine("ieThrow");                
 			}
                 break;
             case YakyuuController.State.End:

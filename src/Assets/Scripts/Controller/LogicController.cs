@@ -179,8 +179,9 @@ public class LogicController : MonoBehaviour, ITouch {
             }
         } else if (curNumber > maxMaterial) {
             //Destroy extra animals
+            List<AgriProduct> fieldAgri = m_Grids[fieldId - 1].GetComponentInProducts<AgriProduct>().FindAll(a => a.isLiving);
             for (int i = maxMaterial; i < curNumber; i++) {
-                DestroyMeAndAnimThenCache(m_Agri[i].gameObject);
+                DestroyMeAndAnimThenCache(fieldAgri[i].gameObject);
             }
         }
     }

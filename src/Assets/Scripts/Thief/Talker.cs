@@ -95,7 +95,7 @@ public class Talker : MonoBehaviour {
                 int number = Mathf.FloorToInt(deltaTime / talkRate);
                 deltaTime = deltaTime - number * talkRate;
                 talkNextHide = time + talkTimeShow;
-                talkNextShow = time + talkRate + UnityEngine.Random.Range(-talkRateDelta, talkRateDelta) + deltaTime;
+                talkNextShow = time + talkRate + UnityEngine.Random.Range(-talkRateDelta, talkRateDelta) - deltaTime;
             }
         }
     }

@@ -301,9 +301,9 @@ public class WareHouseController : SSController
 		int userLevel = DataLogic.GetCurrentWareHourseLevel();
 		int maxLevel = DWareHouseTable.MaxLevel();
 		
-		if(curPage <= 1)
+		if(side == SIDE.RIGHT && curPage <= 1)
 			return false;
-		if(curPage >= userLevel && curPage >= maxLevel)
+		if(side == SIDE.LEFT && curPage >= userLevel && curPage >= maxLevel)
 			return false;
 		return true;
 	}

@@ -80,7 +80,7 @@ public class GrassCntController : MonoBehaviour
 				item.DepthChange(count - i);
 			}
 		}
-		count = Random.Range(4, 11);
+		max = Random.Range(4, 11);
 		Invoke("PlayAnimation", Random.Range(0.7f, 0.9f));
 	}
 
@@ -96,8 +96,8 @@ public class GrassCntController : MonoBehaviour
 		else
 		{
 			Invoke("PlayAnimation", Random.Range(0.2f, 0.5f));
+			lineCount++;
 		}
-		lineCount++;
 	}
     private void GrassAnimation()
     {
