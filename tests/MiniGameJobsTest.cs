@@ -278,6 +278,24 @@ public class MiniGameJobsTest : GameTest, IDisposable
 		Assert.Equal("bgm1", SoundManager.Instance.CurrentBMG);
 	}
 
+	[Fact]
+	public void SoundsAndMusicPlayOnTheNewCameraAfterASceneChange()
+	{
+		SoundManager.Instance.SE("se6");
+		SoundManager.Instance.BGM("bgm1");
+		UnityEngine.Object.DestroyImmediate(Camera.main.gameObject);	// the scene changes, and its camera with it
+		GameObject camera = new GameObject("Main Camera");
+		camera.AddComponent<Camera>().tag = "MainCamera";
+
+		SoundManager.Instance.SE("se6");
+		SoundManager.Instance.BGM("bgm2");
+		SoundManager.Instance.BGM("bgm1");
+
+		AudioSource[] sources = camera.GetComponents<AudioSource>();
+		Assert.Contains(sources, s => s.OneShots.Count == 1);
+		Assert.Contains(sources, s => s.isPlaying && s.clip.name == "bgm1");
+	}
+
 	#region the scenes' objects
 
 	sealed class Scene

@@ -306,11 +306,11 @@ public class SSSceneManager : MonoBehaviour
 		if (_sceneStack.Count >= 1) {
 			// Get current panel
 			_currentPanel = _sceneStack.Peek ();
-			CurrentSceneFocus(true);
 		} else {
 			// SS: popup manager error
 			_currentPanel = null;
 		}
+		CurrentSceneFocus(true);
 
 		_isHiding = false;
 
@@ -411,7 +411,8 @@ public class SSSceneManager : MonoBehaviour
 	}
 
 	private void CurrentSceneFocus(bool isFocus) {
-		SSPanel currentSSPanel = currentLevel <= 2 ? currentSceneLevel0 : currentPanel;
+		// Showing, the level is already raised for the new popup; hiding, already lowered.
+		SSPanel currentSSPanel = currentLevel <= (isFocus ? 1 : 2) ? currentSceneLevel0 : currentPanel;
 		if(currentSSPanel != null) {
 			SSController controller = currentSSPanel.GetComponentInChildren<SSController>();
 			if (controller != null) {

@@ -140,7 +140,7 @@ public class TweenSimple : MonoBehaviour
 		}
 		_to = targetPosition;
 
-		_duration = (_loopType == LoopType.PingPong) ? duration / 2.0f : duration;
+		_duration = (loopType == LoopType.PingPong) ? duration / 2.0f : duration;
 		_easeType = easeType;
 		_curveType = curveType;
 

@@ -23,7 +23,7 @@ public class AutoCountDown : MonoBehaviour
 			TimeSpan limitSpan = TimeSpan.FromMinutes((double)limitTime);
 			TimeSpan span = limitSpan.Subtract(realSpan);
 			if (span.TotalSeconds >= 0) {
-				string remaining = string.Format ("{0:D2}:{1:D2}:{2:D2}", span.Hours, span.Minutes, span.Seconds, span.Milliseconds);
+				string remaining = string.Format ("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds, span.Milliseconds);
 				label.SetTextCustomize (remaining);
 			} else {
 				running = false;

@@ -24,8 +24,8 @@ public class AudioManager : Object {
 	}
 
 		public static void Play(AudioClip clip, Transform emitter, float volume, float pitch) {
-			if (!_audioSounds.ContainsKey (clip.name)) {
-				_audioSounds.Add (clip.name, (Camera.main.gameObject.AddComponent<AudioSource>()));
+			if (!_audioSounds.ContainsKey (clip.name) || _audioSounds [clip.name] == null) {
+				_audioSounds [clip.name] = Camera.main.gameObject.AddComponent<AudioSource>();
 			}
 			_audioSounds [clip.name].volume = volume;
 			_audioSounds [clip.name].pitch = pitch;
@@ -39,15 +39,15 @@ public class AudioManager : Object {
 		if (_audioMusics == null || clip == null)
 			return;
 
-		if (!_audioMusics.ContainsKey (clip.name)) {
+		if (!_audioMusics.ContainsKey (clip.name) || _audioMusics [clip.name] == null) {
 			if (Camera.main != null && Camera.main.gameObject != null) {
-				_audioMusics.Add (clip.name, (Camera.main.gameObject.AddComponent<AudioSource>()));
+				_audioMusics [clip.name] = Camera.main.gameObject.AddComponent<AudioSource>();
 			} else {
 				return;
 			}
 		}
 	
-		if (_currentBGM != string.Empty) {
+		if (_currentBGM != string.Empty && _audioMusics[_currentBGM] != null) {
 			_audioMusics[_currentBGM].Stop();
 		}
 	

@@ -18,7 +18,7 @@ public class ListUtil
     }
 
     public static bool IsSubset<T>(List<T> parent, List<T> subset){
-        var intersection = Intersection<T> (parent, subset); // 交差（共通部分）を取り出す。
+        var intersection = Intersection<T> (subset, parent); // 交差（共通部分）を取り出す。
 		return intersection.Count == subset.Count;
 	}
 	

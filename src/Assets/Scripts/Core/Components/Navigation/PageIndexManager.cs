@@ -12,6 +12,7 @@ public class PageIndexManager : PageManager {
 
 	protected override void UpdatePageIndex (int page)
 	{
+		base.UpdatePageIndex (page);
 		for (int i = 0; i < pageIcons.Length; i++) {
 			if(i + 1 == page) {
 				pageIcons[i].spriteName = pageOn;

@@ -48,7 +48,7 @@ public class PageManager : MonoBehaviour {
 
 	private Vector3 offset = Vector3.zero;
 
-	private static MouseState mouseState = MouseState.UP;
+	private MouseState mouseState = MouseState.UP;
 
 	private float TIME_CHANGE_PAGE = 0.2f;
 
@@ -417,7 +417,7 @@ public class PageManager : MonoBehaviour {
 	public void RefreshAllPage ()
 	{
 		for (int i = 0; i < 2; i++) {
-			pages[i].Refresh(i + 1);
+			pages[i].Refresh(Mathf.RoundToInt(pages[i].transform.localPosition.x / pageWidth) + 1);
 		}
 	}
 }

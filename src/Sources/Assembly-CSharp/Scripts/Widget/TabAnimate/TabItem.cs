@@ -24,12 +24,16 @@ public class TabItem : MonoBehaviour
 
 	protected void OnClick()
 	{
-		_tabController.OnTabItemSelected(_tabIndex);
+		if (_trigger == TabTrigger.OnClick) {
+			_tabController.OnTabItemSelected(_tabIndex);
+		}
 	}
 
 	protected void OnPress()
 	{
-		_tabController.OnTabItemSelected(_tabIndex);
+		if (_trigger == TabTrigger.OnPress) {
+			_tabController.OnTabItemSelected(_tabIndex);
+		}
 	}
 
 	public virtual void Select(bool isSelect)

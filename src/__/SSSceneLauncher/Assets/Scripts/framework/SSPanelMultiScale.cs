@@ -8,11 +8,14 @@ public class SSPanelMultiScale : SSPanel {
 	
 	public override void Imme()
 	{
-		TweenScale2 tween = GetComponent<TweenScale2>();
-		if(tween != null)
+		foreach(Transform panelScale in panelScales)
 		{
-			tween.enabled = false;
-			Destroy(tween);
+			TweenScale2 tween = panelScale.GetComponent<TweenScale2>();
+			if(tween != null)
+			{
+				tween.enabled = false;
+				Destroy(tween);
+			}
 		}
 		
 		if(IsShow)

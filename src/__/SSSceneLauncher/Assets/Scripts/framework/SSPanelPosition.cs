@@ -54,6 +54,7 @@ public class SSPanelPosition : SSPanel {
     }
 	
 	protected override float ShowMethod() {
+		CancelInvoke("DestroyTween");
 		TweenPosition2.Begin(gameObject, _showPortraitTime, _showMethod, outPos, inPos);
 		return _showPortraitTime;
 	}

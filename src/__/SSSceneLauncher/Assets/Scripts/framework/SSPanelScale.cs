@@ -8,7 +8,7 @@ public class SSPanelScale : SSPanel {
 	
 	public override void Imme()
 	{
-		TweenScale2 tween = GetComponent<TweenScale2>();
+		TweenScale2 tween = panelScale.GetComponent<TweenScale2>();
 		if(tween != null)
 		{
 			tween.enabled = false;
@@ -33,6 +33,7 @@ public class SSPanelScale : SSPanel {
 	}
 	
 	protected override float ShowMethod() {
+		CancelInvoke("DestroyTween");
 		TransUtil.ResetTransformZ(panelScale, null, 1f);
 		panelScale.localScale = VectorUtil.Zero;
 		TweenScale2.Begin(panelScale.gameObject, _showPortraitTime, _showMethod, VectorUtil.Zero, Vector3.one);
