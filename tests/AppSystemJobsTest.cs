@@ -481,6 +481,9 @@ public class AppSystemJobsTest : ProcessorTest
 		eventPopup.eventImg = Add<UITexture>();
 		eventPopup.Set(shown);
 		RunUntil(() => eventPopup.eventImg.mainTexture != null);
+		Assert.True(PopupController.isWorkingNow);
+		eventPopup.SendMessage("OnImageClick");
+		Assert.False(PopupController.isWorkingNow);	// the special exchange's notice may show again
 		shown.OnImageClick();
 		Assert.Equal(new[] { "http://example.com/event" }, Application.OpenedURLs);
 	}

@@ -258,6 +258,17 @@ public class FarmJobsTest : FarmTest
 	}
 
 	[Fact]
+	public void SavedAnimalsKeepTheirWorkersSpeedUpWhenTheFarmStartsAgain()
+	{
+		DataLogic.SetTicket(50);
+		Assert.True(DataLogic.UnlockLevelWorker(2, 2));	// the pig field's worker: 1.2× faster
+
+		CreateFarm(Saved(301, false));
+
+		Assert.InRange(Animals(2)[0].GetRemainTime(), 10f + 3600f / 1.2f - 5f, 10f + 3600f / 1.2f);
+	}
+
+	[Fact]
 	public void AWorkerLevelUpWithTooFewTicketsOffersTheTicketShop()
 	{
 		CreateFarm();

@@ -300,6 +300,28 @@ public class WarehouseMissionNoteJobsTest : GameTest
 	}
 
 	[Fact]
+	public void OpeningTheFullWarehouseAgainOnItsLastPageShowsItsFoodAnew()
+	{
+		Managers();
+		for (int level = 2; level <= DWareHouseTable.MaxLevel(); level++) {
+			User.UnlockLevelWarehouse(level, 0);
+		}
+		for (int i = 0; i < 3; i++) {
+			DataLogic.DebugAddFood(1, 1000);
+		}
+		DataLogic.DebugAddFood(1, 300);
+		WareHouseController c = WareHouse();
+		c.Set(true);
+		int price;
+		DataLogic.SellInvisible(1, 150, out price);
+
+		c.Set(true);	// opened from the full-warehouse notice again, on the same last page
+
+		Assert.Equal(WareHouseController.CaculateBoxToGetFood().Count - 64,
+			((List<WareHouseBox>)Get(c.GetCurrentCabinet(), "boxs")).FindAll(b => b.IsActive).Count);
+	}
+
+	[Fact]
 	public void DraggingTheCabinetLeftPastItsLimitTurnsToTheNextPage()
 	{
 		Managers();

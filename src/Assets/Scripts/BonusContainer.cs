@@ -221,12 +221,14 @@ public class BonusContainer : TouchableObject
 
             nextBark = Time.realtimeSinceStartup + UnityEngine.Random.Range(7, 15);
 
-            _animeObj.animation.Play("Bark");
+            if (_animeObj != null)
+                _animeObj.animation.Play("Bark");
         }
 
         if (curAnimate >= barkTimes)
         {
-            _animeObj.animation.Play("Stay");
+            if (_animeObj != null)
+                _animeObj.animation.Play("Stay");
             curAnimate = -1;
         }
     }

@@ -254,6 +254,8 @@ public class LogicController : MonoBehaviour, ITouch {
 
         agri.foodQuantity = info.foodQuantity;
         agri.InitContinue(info.originTotalTime, info.startTime, info.initTime);
+        DLevelWorker currentWorker = DataLogic.GetCurrentLevelWoker(fieldId);
+        agri.SetSpeed(currentWorker.grow_speedup_rate);
 
         agri.SetPanel(m_Panel);
 

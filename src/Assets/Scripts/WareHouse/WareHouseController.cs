@@ -155,7 +155,8 @@ public class WareHouseController : SSController
 			int maxLevel = DWareHouseTable.MaxLevel();
 			int userLevel = DataLogic.GetCurrentWareHourseLevel();
 			int toPage = (userLevel < maxLevel) ? userLevel + 1 : maxPage;
-			GoToPageFar(toPage);
+			if(!GoToPageFar(toPage) && toPage <= userLevel)
+				SetCabinetContent(cabinets[curCabinet], curPage);
 		}
 		else
 		{

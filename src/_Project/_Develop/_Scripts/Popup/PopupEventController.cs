@@ -79,6 +79,7 @@ public class PopupEventController : PopupController
 	{
 		isImageClick	= true;
 		Close();
+		PopupController.isWorkingNow = false;
 	}
 
 	/// <summary>
