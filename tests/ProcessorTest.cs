@@ -159,8 +159,9 @@ public abstract class ProcessorTest : GameTest
 		Set(showHide, "windowControl", window);
 		Set(showHide, "processorPos", Child(win, "ProcessorPos").transform);
 		Set(showHide, "pageManager", pads);
-		Set(showHide, "mSlidingRoot", Child(win, "SlidingRoot").transform);
-		((Transform)Get(showHide, "mSlidingRoot")).localPosition = new Vector3(0f, 40f, 0f);
+		Transform sliding = Child(win, "SlidingRoot").transform;
+		sliding.localPosition = new Vector3(0f, 40f, 0f);
+		Set(showHide, "mSlidingRoot", sliding);
 		window.processorWindowShowHide = showHide;
 		window.foodButtons = new ProcessorFoodButton[3];
 		for (int i = 0; i < 3; i++) {
