@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		protected readonly string m_ClassName;
 		// Test hook: every call made, as "Class.method(args)".
@@ -16,6 +16,8 @@ namespace UnityEngine
 		}
 
 		public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
+
+		public void Dispose() { }
 
 		void Log(string kind, string name, object[] args)
 		{

@@ -13,6 +13,7 @@ public class AdvertiseManager : MonoBehaviour
     {
         AndroidJavaClass clsUnityPlayer = new AndroidJavaClass("com.beltelio.util.Util");
         clsUnityPlayer.CallStatic("ShowNendAdv", new object[] { isShow });
+        clsUnityPlayer.Dispose();
     }
     
     public static void ShowBanerAdv(bool isShow)
@@ -29,6 +30,7 @@ public class AdvertiseManager : MonoBehaviour
         {
             AndroidJavaClass clsUnityPlayer = new AndroidJavaClass("com.beltelio.util.Util");
             clsUnityPlayer.CallStatic("DestroyNendAdv", new object[0]);
+            clsUnityPlayer.Dispose();
         }
     }
 }

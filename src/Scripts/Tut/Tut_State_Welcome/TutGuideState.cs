@@ -11,6 +11,7 @@ public class TutGuideState : TutorialState {
 
 	protected string[] mTextIdArray;
 	protected int mCurrentId = -1;
+	bool mSettingText;
 	
 	public override void Init()
 	{
@@ -37,7 +38,7 @@ public class TutGuideState : TutorialState {
 	
 	public override void OnTouchAnywhere()
 	{
-		if(mCurrentId<0 || mCurrentId >= mTextIdArray.Length) return;
+		if(mSettingText || mCurrentId<0 || mCurrentId >= mTextIdArray.Length) return;
 
 		if(mWriter.IsRunning())
 		{
@@ -98,6 +99,7 @@ public class TutGuideState : TutorialState {
 	
 	protected void SetNextText()
 	{	
+		mSettingText = true;
 		StartCoroutine(IESetNextText());
 	}
 	
@@ -108,5 +110,6 @@ public class TutGuideState : TutorialState {
 		mCurrentId++;
 		DTutorial tut = DTutorialTable.GetTutorial(mTextIdArray[mCurrentId]);
 		mWriter.SetText(tut.text);
+		mSettingText = false;
 	}
 }

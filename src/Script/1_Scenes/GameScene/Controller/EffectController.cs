@@ -53,14 +53,14 @@ public class EffectController : MonoBehaviour
         }
 
         playingEffects.Add(obj);
-        StartCoroutine(RemoveFromEff(obj));
+        StartCoroutine(RemoveFromEff(obj, time));
 
-        cacheMan.Destroy(obj, 2f);
+        cacheMan.Destroy(obj, time);
     }
 
-    private IEnumerator RemoveFromEff(GameObject obj)
+    private IEnumerator RemoveFromEff(GameObject obj, float time)
     {
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(time);
 
         if (playingEffects.Contains(obj))
         {

@@ -43,6 +43,7 @@ public class PopupEventController : PopupController
 	private bool 	isImageClick;
 
 	protected PopupEventData m_PopupEventData;
+	private Texture2D m_EventTexture;
 
 	public UITexture eventImg;
 	public UISysFontLabel eventLimitTime;
@@ -114,8 +115,12 @@ public class PopupEventController : PopupController
 
 		using (WWW www = new WWW(filePath)){
 			yield return www;
-			if (string.IsNullOrEmpty(www.error) && www.texture != null){
-				Texture2D texObj	= www.texture;
+			Texture2D texObj	= null;
+			if (string.IsNullOrEmpty(www.error) && (texObj = www.texture) != null){
+				if (m_EventTexture != null){
+					Destroy(m_EventTexture);
+				}
+				m_EventTexture	= texObj;
 				eventImg.mainTexture	= texObj;
 				eventImg.MakePixelPerfect();
 			}

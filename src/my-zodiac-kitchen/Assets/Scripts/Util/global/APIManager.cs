@@ -140,7 +140,7 @@ public class APIManager : MonoBehaviour {
 			
 		} else {
 			_ResultString = www.text;
-			_ResultImage = www.texture;
+			_ResultImage = isImage ? www.texture : null;
 			if(ResultJson.type != JSONObject.Type.NULL)
 			{
 				_LastMeta = new MetaData();
