@@ -149,7 +149,7 @@ public class APIManager : MonoBehaviour {
 			    _LastStatusCode = 200;
 				if(Global.IsDebug) Debug.Log(_ResultString);
 			}
-			else if(isImage && _ResultImage != null)
+			else if(_ResultImage != null)
 			{
 				_LastMeta = new MetaData();
 				_LastStatusCode = 200;
