@@ -91,23 +91,23 @@ public class EventData {
     {
         if (getEventType() == EventData.EVENT_DOUBLE_MILK)
         {
-            return 5;
+            return DFood.FOOD_ID_MILK;
         }
         else if (getEventType() == EventData.EVENT_DOUBLE_BEEF)
         {
-            return 3;
+            return DFood.FOOD_ID_BEEF;
         }
         else if (getEventType() == EventData.EVENT_DOUBLE_MEAT)
         {
-            return 2;
+            return DFood.FOOD_ID_PIG;
         }
         else if (getEventType() == EventData.EVENT_DOUBLE_CHICKEN)
         {
-            return 1;
+            return DFood.FOOD_ID_CHICKEN;
         }
         else if (getEventType() == EventData.EVENT_DOUBLE_EGG)
         {
-            return 4;
+            return DFood.FOOD_ID_EGG;
         }
         else
         {
