@@ -1127,7 +1127,7 @@ public class DataLogic
                 if (sum > random)
                 {
                     // change time to reset bonus
-                    float timeToLogin = 600f + UnityEngine.Random.Range(-180f, 180f);
+                    float timeToLogin = Global.LOGIN_BONUS_DELAY + UnityEngine.Random.Range(-Global.LOGIN_BONUS_DELTA, Global.LOGIN_BONUS_DELTA);
                     userData.NextLoginBonus = GameTime.Now.AddMinutes(timeToLogin);
 
                     return treasure;

@@ -947,13 +947,13 @@ public class UserData
                 }
                 else
                 {
-                    System.DateTime val = GameTime.Now.AddMinutes(600);
+                    System.DateTime val = GameTime.Now.AddMinutes(Global.LOGIN_BONUS_DELAY);
                     nextLoginBonus.Add(1, val);
                 }
             }
 
             nextLoginBonus = new Dictionary<int, System.DateTime>();
-            System.DateTime next = GameTime.Now.AddMinutes(600);
+            System.DateTime next = GameTime.Now.AddMinutes(Global.LOGIN_BONUS_DELAY);
 
             nextLoginBonus.Add(1, next);
             return next;
