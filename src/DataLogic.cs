@@ -113,7 +113,7 @@ public class DataLogic
 
     public static int MaxBoxInWareHouse()
     {
-        return userData.LevelWarehouse * 16;
+        return userData.LevelWarehouse * Global.WAREHOUSE_MAX_BOX_IN_PAGE;
     }
 
     private static int TotalNumberBoxNeedToAdd(int foodId, int quantity)
@@ -565,7 +565,7 @@ public class DataLogic
 
         foreach (ProcessorProcessorInfo pro in processorController.Processors)
         {
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < Global.PROCESSOR_MAX_PROCESSING; ++i)
             {
                 if (pro.ProcessingInfos[i] != null)
                 {
