@@ -233,7 +233,7 @@ public class SSSceneManager : MonoBehaviour
 			if( ratio < 0.67f ) {
 				ss[i].uiCamera = _cameraPanel;
 			} else {
-				((UIAnchor) ss[i]).enabled = false;
+				ss[i].enabled = false;
 			}
 		}
 
@@ -461,7 +461,7 @@ public class SSSceneManager : MonoBehaviour
 			if( ratio < 0.67f ) {
 				ss[i].uiCamera = _cameraPanel;
 			} else {
-				((UIAnchor) ss[i]).enabled = false;
+				ss[i].enabled = false;
 			}
 		}
 
