@@ -260,7 +260,7 @@ public class AppController : MonoBehaviour
             PlayerPrefs.SetInt("push_registered", 1);
             PlayerPrefs.Save();
 
-            if (Global.IsDebug && Global.IsDebug)
+            if (Global.IsDebug)
             {
                 Debug.Log("Register Push success");
             }
@@ -404,7 +404,7 @@ public class AppController : MonoBehaviour
 
         long delay = (long)(time.Subtract(GameTime.Now).TotalSeconds);
         int id = -1;
-        id = EtceteraAndroid.scheduleNotification((long)(delay), titleText, tickerText, tickerText, id.ToString());
+        id = EtceteraAndroid.scheduleNotification(delay, titleText, tickerText, tickerText, id.ToString());
 
         m_idNotifList.Add(id);
     }
