@@ -7,7 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// App / system jobs 9-18: live event, PR flag, news car, local notifications, resume, Ginsaji 1 bonus,
+// App / system jobs: live event, PR flag, news car, local notifications, resume, Ginsaji 1 bonus,
 // back key, main screens, update message, banner ads; the processor screen (ProcessorTest) for the notifications.
 public class AppSystemJobsTest : ProcessorTest
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Farm jobs 23-25: the harvest helpers bought for tickets, the login-bonus dog, poking the workers, the truck's round.
+// Farm jobs: the harvest helpers bought for tickets, the login-bonus dog, poking the workers, the truck's round.
 // The Game scene is not written: each test creates the controllers these paths reach, the plain GameObjects
 // their inspector fields hold, and the cached prefabs (plain GameObjects with the components fetched from them).
 public class FarmHelpersJobsTest : FarmTest
@@ -15,7 +15,7 @@ public class FarmHelpersJobsTest : FarmTest
 		PlayerPrefs.SetInt("done_tutorial", 1);
 	}
 
-	// ---- job 23: the harvest helpers ----
+	// ---- the harvest helpers ----
 
 	[Fact]
 	public void ChickenHelperForAnHourTakesTicketsAndBringsTokiwaToTheCoop()
@@ -83,7 +83,7 @@ public class FarmHelpersJobsTest : FarmTest
 		Assert.Equal(Localization.instance.Get("already_has_item"), PopupTexts()[popups]);
 	}
 
-	// ---- job 24: the login-bonus dog ----
+	// ---- the login-bonus dog ----
 
 	[Fact]
 	public void DogBringsTheDueLoginBonusAndPaysItWhenTapped()
@@ -153,7 +153,7 @@ public class FarmHelpersJobsTest : FarmTest
 		Assert.True(dog.gameObject.activeSelf);
 	}
 
-	// ---- job 25: poking the workers ----
+	// ---- poking the workers ----
 
 	[Fact]
 	public void TappedWorkerStopsToWonderThenGoesOn()
@@ -191,7 +191,7 @@ public class FarmHelpersJobsTest : FarmTest
 		Assert.True(hachiken.GetComponent<BoxCollider>().enabled);
 	}
 
-	// ---- job 25: the truck's round ----
+	// ---- the truck's round ----
 
 	[Fact]
 	public void TruckTakesTheMeatOutAndBringsTheFoodBackThenComesAgain()
@@ -303,7 +303,7 @@ public class FarmHelpersJobsTest : FarmTest
 	LogicController Logic()
 	{
 		LogicController logic = Add<LogicController>("Game");
-		logic.enabled = false;	// its Start lays out the whole farm (job 19), not needed here
+		logic.enabled = false;	// its Start lays out the whole farm, not needed here
 		Set(logic, "m_FlyingContainer", Child(logic.transform, "Flying").transform);
 		GameObject basket = Child(logic.transform, "WareHouseButton");
 		basket.AddComponent<UIPanel>();

@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The menu's jobs (jobs.md §1 Menu, 44-54), past the tutorial, with the first scene's managers; the boot
-// itself (AppController.Start and what follows, jobs 1-13) is not run here.
+// The menu's jobs, past the tutorial, with the first scene's managers; the boot
+// itself (AppController.Start and what follows) is not run here.
 public class MenuJobsTest : FarmTest, IDisposable
 {
 	const string WORD_TICKETS = "ぎんさじ";	// item 1001 (tickets) x3 (stubs/server/settings.json)
@@ -426,7 +426,7 @@ public class MenuJobsTest : FarmTest, IDisposable
 		return invitation;
 	}
 
-	// A registered player with an invitation code (jobs 5 and 7).
+	// A registered player with an invitation code.
 	static string NewUserWithCode()
 	{
 		UseServer();

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The baseball mini-game (jobs 39-42) and the menu (43). The scenes' objects are built here as their
+// The baseball mini-game and the menu. The scenes' objects are built here as their
 // inspector fields hold them; the scene manager's loads never finish, so the popups asked for wait in its queue.
 public class MiniGameJobsTest : GameTest, IDisposable
 {

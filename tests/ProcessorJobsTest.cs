@@ -7,7 +7,7 @@ using SmoothMoves;
 using UnityEngine;
 using Xunit;
 
-// Jobs 26-31 on the processor screen (ProcessorTest); a player past the tutorial.
+// The jobs on the processor screen (ProcessorTest); a player past the tutorial.
 public class ProcessorJobsTest : ProcessorTest
 {
 	StringWriter log;

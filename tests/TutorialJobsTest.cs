@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 55-56: the first-play tutorial on a new game. The farm as the app leaves it after the start (FarmTest: its
+// The first-play tutorial on a new game. The farm as the app leaves it after the start (FarmTest: its
 // LogicController.Start stocks the fields, then waits for the GamePanel), the ad car (NewsController), and the
 // TutorialPanel's controller on plain objects, as the top scene manager keeps it once loaded.
 public class TutorialJobsTest : FarmTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Warehouse (sell, enlarge), missions (food, tickets, the special exchange) and the notebook (browse, a collection
-// finished): jobs 32-38. The panels are built as their scenes would hold them; every popup is kept in
+// finished). The panels are built as their scenes would hold them; every popup is kept in
 // SSSceneManager's waiting list (its scene load never finishes here) and read back from there.
 public class WarehouseMissionNoteJobsTest : GameTest
 {
