@@ -144,7 +144,7 @@ public class ProcessorController : SSController
 			needUpdateView = processor.UpdateInfo() || needUpdateView;
 			if (processor == currentProcessor)
 			{
-				for (int i = 0; i < 6; i++)
+				for (int i = 0; i < Global.PROCESSOR_MAX_PROCESSING; i++)
 				{
 					if (currentProcessor.ProcessingInfos[i] != null && ProcessorWindowController.Instance != null)
 					{

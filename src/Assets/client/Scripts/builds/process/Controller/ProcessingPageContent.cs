@@ -16,8 +16,8 @@ public class ProcessingPageContent : PageContent {
 		int processorId = ProcessorWindowController.Instance.GetCurrentProcessorId();
 		int unlockedSlots = DataLogic.GetLevelProcessor(processorId) + 3;
 
-		bool[] unlock = new bool[6];
-		for(int i = 0; i < 6; i++)
+		bool[] unlock = new bool[Global.PROCESSOR_MAX_PROCESSING];
+		for(int i = 0; i < Global.PROCESSOR_MAX_PROCESSING; i++)
 		{
 			unlock[i] = i < unlockedSlots;
 		}

@@ -45,7 +45,7 @@ public class ProcessorProcessorInfo
 		
 		dProcessor = DProcessorTable.GetProcessor(id);
 		
-		processingInfos = new ProcessorProcessingInfo[6];
+		processingInfos = new ProcessorProcessingInfo[Global.PROCESSOR_MAX_PROCESSING];
 	}
 	
 	
@@ -112,7 +112,7 @@ public class ProcessorProcessorInfo
 	
 	public void LoadPrevProcessing()
 	{
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < Global.PROCESSOR_MAX_PROCESSING; i++)
 		{
 			processingInfos[i] = DataLogic.GetSavedProcessingInfo(id, i);
 		}

@@ -62,7 +62,7 @@ public class ProcessorWindowController : MonoBehaviour
     private void Awake()
     {
         _instance = this;
-        processings = new ProcessorProcessing[6];
+        processings = new ProcessorProcessing[Global.PROCESSOR_MAX_PROCESSING];
         foods = new DFood[6];
         cacheHeaders = new Texture2D[DProcessorTable.Count()];
     }
