@@ -619,7 +619,7 @@ public class ProcessorController : SSController
 		int index = (processId-1) % 4;
 		int parentIndex = (processId-1)/4;
 		Vector3 proLocalPos = Global.PROCESSOR_PROCESSOR_START_POS;
-		proLocalPos.x += index * 154 + parentIndex*640;
+		proLocalPos.x += index * Global.PROCESSOR_PROCESSOR_DISTANCE + parentIndex*640;
 		return proLocalPos;
 	}
 

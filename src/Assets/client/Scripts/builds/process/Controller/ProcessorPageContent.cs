@@ -47,7 +47,7 @@ public class ProcessorPageContent : PageContent {
 			}
 			
 			Vector3 localPos = Global.PROCESSOR_PROCESSOR_START_POS;
-			localPos.x += i * 154;
+			localPos.x += i * Global.PROCESSOR_PROCESSOR_DISTANCE;
 			if (list[i].Id == 12)
 				localPos.x += 7;
 

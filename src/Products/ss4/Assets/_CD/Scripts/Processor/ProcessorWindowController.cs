@@ -117,7 +117,7 @@ public class ProcessorWindowController : MonoBehaviour
     {
         int vt = processorIndex % 4;
         Vector3 p = arrow.localPosition;
-        p.x = Global.PROCESSOR_PROCESSOR_START_POS.x + vt*154;
+        p.x = Global.PROCESSOR_PROCESSOR_START_POS.x + vt*Global.PROCESSOR_PROCESSOR_DISTANCE;
         arrow.localPosition = p;
     }
 
