@@ -287,12 +287,12 @@ public class ProcessorController : SSController
 		Vector3 sizeOfProcessor = new Vector3 (110, 0, 0);
 		Vector3 localPosInPage = GetProcessorLocalPosInPage (processorId);
 		Vector3 lastPosLeftPos = localPosInPage + offset - sizeOfProcessor;
-		if(processorId % 4 == 1) {
+		if(processorId % PAGE_SIZE == 1) {
 			lastPosLeftPos.x += DISTANCE_POS;
 		}
 		CreateJumpWorker (1, lastPosLeftPos, new Vector3 (0, 0, 0), leftOutPos.localPosition);
 		Vector3 lastPosRightPos = localPosInPage + offset + sizeOfProcessor;
-		if(processorId % 4 == 0) {
+		if(processorId % PAGE_SIZE == 0) {
 			lastPosRightPos.x -= DISTANCE_POS;
 		}
 		CreateJumpWorker (2, lastPosRightPos, new Vector3 (0, 180f, 0), rightOutPos.localPosition);
@@ -343,7 +343,7 @@ public class ProcessorController : SSController
 		SoundManager.Instance.SE("se15");
 		this.buyProcessorId = id;
 		this.LevelupProcess(id);
-		int page = (id - 1) / 4 + 1;
+		int page = (id - 1) / PAGE_SIZE + 1;
 		this.RefreshPageNumber(this.processors.Count);
 		this.pageManager.GoTo (page);
 
@@ -616,8 +616,8 @@ public class ProcessorController : SSController
 	}
 
 	private Vector3 GetProcessorLocalPosInPage(int processId) {
-		int index = (processId-1) % 4;
-		int parentIndex = (processId-1)/4;
+		int index = (processId-1) % PAGE_SIZE;
+		int parentIndex = (processId-1)/PAGE_SIZE;
 		Vector3 proLocalPos = Global.PROCESSOR_PROCESSOR_START_POS;
 		proLocalPos.x += index * Global.PROCESSOR_PROCESSOR_DISTANCE + parentIndex*640;
 		return proLocalPos;

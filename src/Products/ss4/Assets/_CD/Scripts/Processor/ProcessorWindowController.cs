@@ -115,7 +115,7 @@ public class ProcessorWindowController : MonoBehaviour
 
     private void SetArrowPossition(int processorIndex)
     {
-        int vt = processorIndex % 4;
+        int vt = processorIndex % Global.PROCESSOR_MAX_PROCESSOR_IN_PAGE;
         Vector3 p = arrow.localPosition;
         p.x = Global.PROCESSOR_PROCESSOR_START_POS.x + vt*Global.PROCESSOR_PROCESSOR_DISTANCE;
         arrow.localPosition = p;
