@@ -204,7 +204,7 @@ public class YakyuuResultController : SSController
 
         switch (_foodId)
         {
-            case 1001:
+            case Global.TICKET_CODE:
                 _bonusImageName = "icon_ticket_large";
                 _descript2 = bonusName + quantity + "枚";
                 break;
@@ -238,7 +238,7 @@ public class YakyuuResultController : SSController
 
         switch (bonusId)
         {
-            case 1001:
+            case Global.TICKET_CODE:
                 DataLogic.AddTicket(quantity);
                 break;
             default:

@@ -73,7 +73,7 @@ public class YakyuuScoreController : SSController
     {
         switch (dHighScore.id)
         {
-            case 1001:
+            case Global.TICKET_CODE:
                 nextHighScoreLabel.text = dHighScore.score.ToString();
                 highScoreBonusIcon.spriteName = "icon_ticket_large";
                 highScoreBounsName.Text = dHighScore.name + dHighScore.quantity.ToString() + "枚";
@@ -91,7 +91,7 @@ public class YakyuuScoreController : SSController
 
         switch (dTotalScore.id)
         {
-            case 1001:
+            case Global.TICKET_CODE:
                 totalScoreBonusIcon.spriteName = "icon_ticket_large";
                 totalScoreBounsName.Text = dTotalScore.name + dTotalScore.quantity.ToString() + "枚";
                 break;
