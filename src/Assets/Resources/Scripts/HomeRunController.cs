@@ -28,7 +28,7 @@ public class HomeRunController : MonoBehaviour
     {
         if (mMainController.getNowCombo() > 1)
         {
-            mComboPointLabel.text = "+" + (mMainController.getNowCombo() - 1) * 10 + " P";
+            mComboPointLabel.text = "+" + (mMainController.getNowCombo() - 1) * YakyuuController.COMBO_FACTOR + " P";
             comboEventListener.action += ShowBonusLabel;
         }
         else
