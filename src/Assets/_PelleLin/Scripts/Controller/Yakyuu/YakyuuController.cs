@@ -326,7 +326,7 @@ public class YakyuuController : SSController {
 			this.mPitcher.HandleRoundState (this.mState);
 			this.mSpeaker.notifyChanges (this.mState);
 			this._totalRound = 0;
-            this.mTurnListCtrl.currentRoundIdx = 10;
+            this.mTurnListCtrl.currentRoundIdx = TOTAL_ROUND;
             Global.Is_UpdateHighScore = false;
 
             // get history min high score
