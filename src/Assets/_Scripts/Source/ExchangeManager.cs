@@ -199,7 +199,6 @@ public class ExchangeManager : MonoBehaviour {
         PlayerPrefs.SetString (SPECIAL_EXCHANGE_KEY, json);
         PlayerPrefs.Save ();
 
-        WebViewSSController webController = WebViewSSController.Instance;
         if (IsOtherPopupWorking ()) {
             _isWaitingForOpenSpecialPopup = true;
         } else {
