@@ -80,8 +80,8 @@ public class TutorialManager: MonoBehaviour {
 		}
 
 		if (!string.IsNullOrEmpty(nextState)) {
-			Component tut1State = this.gameObject.AddComponent(nextState);
-			currentState = (TutorialState)tut1State;
+			Component state = this.gameObject.AddComponent(nextState);
+			currentState = (TutorialState)state;
 			currentState.Init();
 			currentState.onFinishState += this.OnFinishCurrentState;
 		} else {
