@@ -50,10 +50,10 @@ public class BonusController : MonoBehaviour, ITouch
 				instanceObject.transform.localPosition = new Vector3(1000f, 1000f, 0f);
 				bonusContainer = instanceObject.GetComponent<BonusContainer>();
 				bonusContainer.Init(way);
-				LookAtCamera component = instanceObject.GetComponent<LookAtCamera>();
-				component.SetCamera(m_Camera);
-				GameObject instanceObject2 = m_CacheCtrl.GetInstanceObject("Dog");
-				bonusContainer.SetAnimation(instanceObject2);
+				LookAtCamera lookAtCamera = instanceObject.GetComponent<LookAtCamera>();
+				lookAtCamera.SetCamera(m_Camera);
+				GameObject dogObject = m_CacheCtrl.GetInstanceObject("Dog");
+				bonusContainer.SetAnimation(dogObject);
 			}
 			if (bonusContainer != null)
 			{
@@ -74,7 +74,7 @@ public class BonusController : MonoBehaviour, ITouch
 
 	private void UserGetBonusLogin(DTreasure bonus)
 	{
-		bool flag = true;
+		bool isReceived = true;
 		if (bonus != null)
 		{
 			switch (bonus.item_id)
@@ -84,10 +84,10 @@ public class BonusController : MonoBehaviour, ITouch
 				break;
 			default:
 			{
-				int num = DataLogic.AddFood(bonus.item_id, bonus.quantity);
-				if (num == -1)
+				int itemId = DataLogic.AddFood(bonus.item_id, bonus.quantity);
+				if (itemId == -1)
 				{
-					flag = false;
+					isReceived = false;
 					GamePopup.ShowFullWareHouse();
 					bonusContainer.SetCollider(isEnable: true);
 				}
@@ -96,7 +96,7 @@ public class BonusController : MonoBehaviour, ITouch
 			}
 			DataLogic.UnlockSpecialWorker(DPerson.PERSON_ID_DOG);
 		}
-		if (flag)
+		if (isReceived)
 		{
 			GamePopup.ShowBonusLogin(bonus.item_id, bonus.quantity);
 			bonusContainer.GoOut();
