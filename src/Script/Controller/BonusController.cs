@@ -79,7 +79,7 @@ public class BonusController : MonoBehaviour, ITouch
 		{
 			switch (bonus.item_id)
 			{
-			case 1001:
+			case Global.TICKET_CODE:
 				DataLogic.AddTicket(bonus.quantity);
 				break;
 			default:
