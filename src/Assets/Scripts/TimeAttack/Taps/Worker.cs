@@ -140,7 +140,7 @@ public class Worker : TouchableObject {
         bool isLeft = newLocalPosition.x < _trans.localPosition.x;
         Rotation(isLeft);
 
-        if (_id == 1 || _id == 4)
+        if (_id == DPerson.PERSON_ID_MIKAGE || _id == DPerson.PERSON_ID_AIKAWA)
             speed *= 1.5f;
         TweenSimple.BeginBySpeedZBasedY(gameObject, newLocalPosition, speed, TweenSimple.EaseType.Linear, WalkCompletted);
     }
