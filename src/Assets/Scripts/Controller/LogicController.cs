@@ -597,7 +597,7 @@ public class LogicController : MonoBehaviour, ITouch {
         float totalTime = 2.25f;
         AgriProduct info = go.GetComponent<AgriProduct>();
         int foodId = info.dataFood.id;
-        if (foodId == 3) {
+        if (foodId == DFood.FOOD_ID_BEEF) {
             totalTime *= 2;
         }
 

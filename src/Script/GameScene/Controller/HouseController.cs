@@ -90,7 +90,7 @@ public class HouseController : MonoBehaviour
             
         }
 
-        if (agri.foodId == 4)
+        if (agri.foodId == DFood.FOOD_ID_EGG)
         {
             isEggRunning = true;
         }
