@@ -69,7 +69,7 @@ public class GridController : MonoBehaviour
         m_Grids[x, y] = go;
         emptyList.Remove(y * HEIGHT + x);
 
-        float leftX = -80f*2;
+        float leftX = -DISTANCE_X*2;
         float posX = leftX + DISTANCE_X * x;
 
         TransUtil.ResetTransformXScaleZero(go.transform, m_RowList[y], posX);
