@@ -164,9 +164,7 @@ public class LogicController : MonoBehaviour, ITouch {
     }
 
     int MaxMaterial(int fieldId) {
-        int maxMaterial = DataLogic.GetCurrentLevelField(fieldId).total_material;
-
-        return maxMaterial;
+        return DataLogic.GetCurrentLevelField(fieldId).total_material;
     }
 
     public void CreateFullField(int fieldId, AgriProduct oldAgri=null) {
@@ -475,8 +473,7 @@ public class LogicController : MonoBehaviour, ITouch {
     }
 
     public int GetTotalFoods(int fieldId) {
-        int res = m_Grids[fieldId - 1].CountFoods();
-        return res;
+        return m_Grids[fieldId - 1].CountFoods();
     }
 
     /// <summary>
