@@ -60,8 +60,7 @@ public class FoodFly : MonoBehaviour
 
         foodId = isNew ? foodId : -1;
 
-        TweenPosition tween = BeginObj(foodId, go, xduration, finishEffect, callwhenfinished, eventReceiver);
-        return tween;
+        return BeginObj(foodId, go, xduration, finishEffect, callwhenfinished, eventReceiver);
     }
 
     public static TweenPosition BeginObj(int foodIdIfNew, GameObject go, float duration, string finishEffect, 

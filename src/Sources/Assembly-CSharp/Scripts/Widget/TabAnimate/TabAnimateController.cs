@@ -13,8 +13,6 @@ public class TabAnimateController : TabController
     public Animation GetAnimation(int tabIndex)
     {
         GameObject obj = Instantiate(tabPrefab[tabIndex]) as GameObject;
-        Animation anim = obj.GetComponentInChildren<Animation>();
-        
-        return anim;
+        return obj.GetComponentInChildren<Animation>();
     }
 }
