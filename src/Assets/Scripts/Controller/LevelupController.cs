@@ -87,7 +87,7 @@ public class LevelupController : SSController
             string confirString = string.Format(Localization.instance.Get(levelupConfirmString), fieldInfo.name, "\n");
 			string person = "character_" + fieldId;
 			string confirmString2 = Localization.instance.Get("levelup_will_use");
-			GamePopup.ShowConfirm (confirString, confirmString2, person, "icon_money", (int)nextLevel.price_buy_gold, DoBuyLevelField, null, OnShowFinish);
+			GamePopup.ShowConfirm (confirString, confirmString2, person, "icon_money", nextLevel.price_buy_gold, DoBuyLevelField, null, OnShowFinish);
 		}
 	}
 
