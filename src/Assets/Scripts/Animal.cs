@@ -50,12 +50,6 @@ public class Animal : AgriProduct
 
     #endregion
 
-    #region static
-
-    private static Dictionary<string, int> ni;
-
-    #endregion
-
     #region public func
 
     public State GetState()
