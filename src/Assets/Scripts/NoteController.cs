@@ -195,7 +195,7 @@ public class NoteController : SSController {
 	public List<int> GetFoodsInPage(int page) {
 		List<int> ids = DFoodTable.GetAllFoodIds();
 		
-		int numPerPage = 6;
+		int numPerPage = Global.NOTE_MAX_FOOD_IN_PAGE;
 		int start = (page - 1) * numPerPage;
 		if(start >= ids.Count) {
 			return new List<int>();
@@ -257,7 +257,7 @@ public class NoteController : SSController {
 		titleImg.spriteName = "icon_food";
 		titleImg.MakePixelPerfect();
 		title.text = Localization.instance.Get("food") + progress + "%";
-		pageManager.MaxPage = NeedTotalPages(DFoodTable.Count(), 6);
+		pageManager.MaxPage = NeedTotalPages(DFoodTable.Count(), Global.NOTE_MAX_FOOD_IN_PAGE);
 		pageManager.Reset();
 	}
 	private void SetViewProcessor() {

@@ -197,8 +197,8 @@ public class WareHouseController : SSController
 		cabinet.UnLock();
 		cabinet.BeginSet();
 		cabinet.mainController = this;
-		int begin = (page -1) * 16;
-		int end = Mathf.Min(page * 16, boxsInfo.Count);
+		int begin = (page -1) * Global.WAREHOUSE_MAX_BOX_IN_PAGE;
+		int end = Mathf.Min(page * Global.WAREHOUSE_MAX_BOX_IN_PAGE, boxsInfo.Count);
 		for(int i = begin; i < end; i++)
 		{
 			if(boxsInfo[i].quantity > 0)
