@@ -27,7 +27,7 @@ public static class FirstScene
 		Add<ExchangeManager>("ExchangeManager");
 		Add<GamePopup>("GamePopup");
 		Add<DynamicFontBugFix>("DynamicFontBugFix").usingFont = Add<UIFont>("Font");
-		Add<SSTelmelixManager>("SSTelmelixManager");
+		Add<SSOrientationManager>("SSOrientationManager");
 		Add<EtceteraAndroidManager>("EtceteraAndroidManager");
 		Add<GoogleIABManager>("GoogleIABManager");
 		Add<GCMEventListener>("GCMEventListener");

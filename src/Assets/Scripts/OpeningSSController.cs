@@ -88,11 +88,11 @@ public class OpeningSSController : SSController {
         {
             ratio = MAX_RATIO;
             float realHeight = ratio * Screen.height;
-            scale = realHeight / SSTelmelixManager.Instance.baseWidth;
+            scale = realHeight / SSOrientationManager.Instance.baseWidth;
         }
         else
         {
-            scale = Screen.width / SSTelmelixManager.Instance.baseWidth;
+            scale = Screen.width / SSOrientationManager.Instance.baseWidth;
         }
         if (Global.IsDebug) Debug.Log("scale: " + scale);
         return scale;

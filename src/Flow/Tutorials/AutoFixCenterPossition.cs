@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class AutoFixCenterPossition : SSTelmelix
+public class AutoFixCenterPossition : SSOrientation
 {
     #region FIELD
 	

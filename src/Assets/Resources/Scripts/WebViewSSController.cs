@@ -70,7 +70,7 @@ public class WebViewSSController : SSController
 		AdvertiseManager.DestroyNend ();
 	
 		WebViewObject.Instance.Init ();
-        float rate = Screen.width / SSTelmelixManager.Instance.baseWidth;
+        float rate = Screen.width / SSOrientationManager.Instance.baseWidth;
         int marginleft = Mathf.RoundToInt(40 * rate);
 		int margintop = Mathf.RoundToInt(160 * rate) - 20;
 		int marginright = marginleft;
@@ -91,10 +91,10 @@ public class WebViewSSController : SSController
 		if (screenRatio > 0.6766667f) {
 			screenRatio = MAX_RATIO;
 			float height = screenRatio * Screen.height;
-			scale = height / SSTelmelixManager.Instance.baseWidth;
+			scale = height / SSOrientationManager.Instance.baseWidth;
 			isTablet = true;
 		} else {
-			scale = Screen.width / SSTelmelixManager.Instance.baseWidth;
+			scale = Screen.width / SSOrientationManager.Instance.baseWidth;
 			isTablet = false;
 		}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SSPanel : SSTelmelix {
+public class SSPanel : SSOrientation {
 	[SerializeField]protected float _showPortraitTime;
 	[SerializeField]protected float _hidePortraitTime;
 	

@@ -60,7 +60,7 @@ public class SSPanelMultiScale : SSPanel {
 		return _hidePortraitTime;
 	}
 	
-	public override void UpdateTelmelix (bool isPortrait)
+	public override void UpdateOrientation (bool isPortrait)
 	{
 		Imme();
 	}

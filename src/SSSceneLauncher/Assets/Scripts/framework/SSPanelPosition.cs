@@ -33,20 +33,20 @@ public class SSPanelPosition : SSPanel {
 		switch (moveDirection) {
 		case MoveDirection.DOWN:
 			x = 0f;
-			y = SSTelmelixManager.Instance.baseHeight + 1;
+			y = SSOrientationManager.Instance.baseHeight + 1;
 			break;
 		case MoveDirection.UP:
 			x = 0f;
-			y = -(SSTelmelixManager.Instance.baseHeight + 1);
+			y = -(SSOrientationManager.Instance.baseHeight + 1);
 			break;
 		case MoveDirection.LEFT_TO_RIGHT:
-			aspect = (float)(Screen.width * SSTelmelixManager.Instance.baseHeight) / (float)(Screen.height * SSTelmelixManager.Instance.baseWidth);
-			x = -(SSTelmelixManager.Instance.baseWidth + 1) * aspect;
+			aspect = (float)(Screen.width * SSOrientationManager.Instance.baseHeight) / (float)(Screen.height * SSOrientationManager.Instance.baseWidth);
+			x = -(SSOrientationManager.Instance.baseWidth + 1) * aspect;
 			y = 0;
 			break;
 		case MoveDirection.RIGHT_TO_LEFT:
-			aspect = (float)(Screen.width * SSTelmelixManager.Instance.baseHeight) / (float)(Screen.height * SSTelmelixManager.Instance.baseWidth);
-			x = (SSTelmelixManager.Instance.baseWidth + 1) * aspect;
+			aspect = (float)(Screen.width * SSOrientationManager.Instance.baseHeight) / (float)(Screen.height * SSOrientationManager.Instance.baseWidth);
+			x = (SSOrientationManager.Instance.baseWidth + 1) * aspect;
 			y = 0;
 			break;
 		}
@@ -69,7 +69,7 @@ public class SSPanelPosition : SSPanel {
 		TweenPosition2.DestroyTween(gameObject);
 	}
 	
-	public override void UpdateTelmelix (bool isPortrait)
+	public override void UpdateOrientation (bool isPortrait)
 	{
 		UpdateStatus();
 		Imme();

@@ -50,7 +50,7 @@ public class SSPanelScale : SSPanel {
 		TweenScale2.DestroyTween(panelScale.gameObject);
 	}
 	
-	public override void UpdateTelmelix (bool isPortrait)
+	public override void UpdateOrientation (bool isPortrait)
 	{
 		Imme();
 	}

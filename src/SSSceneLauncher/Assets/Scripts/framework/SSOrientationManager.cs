@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class SSTelmelixManager : MonoBehaviour {
-	List<SSTelmelix> _polas = new List<SSTelmelix>();
+public class SSOrientationManager : MonoBehaviour {
+	List<SSOrientation> _orientations = new List<SSOrientation>();
 	
 	[SerializeField]float _baseWidth = 640;
 	[SerializeField]float _baseHeight = 1136;
@@ -10,7 +10,7 @@ public class SSTelmelixManager : MonoBehaviour {
 	int _curWidth;
 	int _curHeight;
 	
-	static SSTelmelixManager _instance;
+	static SSOrientationManager _instance;
 	
 	public float baseWidth {
 		get { return _baseWidth; }
@@ -20,16 +20,16 @@ public class SSTelmelixManager : MonoBehaviour {
 		get { return _baseHeight; }
 	}
 	
-	public static SSTelmelixManager Instance {
+	public static SSOrientationManager Instance {
 		get { return _instance; }
 	}
 	
-	public void Add(SSTelmelix telmelix) {
-		_polas.Add(telmelix);
+	public void Add(SSOrientation orientation) {
+		_orientations.Add(orientation);
 	}
 	
-	public void Remove(SSTelmelix telmelix) {
-		_polas.Remove(telmelix);
+	public void Remove(SSOrientation orientation) {
+		_orientations.Remove(orientation);
 	}
 	
 	public bool isPortrait() {
@@ -49,13 +49,13 @@ public class SSTelmelixManager : MonoBehaviour {
 		if(_curWidth != Screen.width || _curHeight != Screen.height) {
 			_curWidth = Screen.width;
 			_curHeight = Screen.height;
-			_polas.Sort( 
-				delegate (SSTelmelix p1, SSTelmelix p2){ return p1.GetPriority().CompareTo(p2.GetPriority()); } 
+			_orientations.Sort( 
+				delegate (SSOrientation p1, SSOrientation p2){ return p1.GetPriority().CompareTo(p2.GetPriority()); } 
 			);
 			
-			foreach(SSTelmelix telmelix in _polas) {
+			foreach(SSOrientation orientation in _orientations) {
 				bool isPortrait = _curWidth < _curHeight;
-				telmelix.UpdateTelmelix(isPortrait);
+				orientation.UpdateOrientation(isPortrait);
 			}
 		}
 	}

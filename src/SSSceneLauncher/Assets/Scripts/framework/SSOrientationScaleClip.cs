@@ -3,14 +3,14 @@ using UnityEngine;
 //
 // this script used to change clip size of panel depend on screen size
 //
-public class SSTelmelixScaleClip : SSTelmelix {
+public class SSOrientationScaleClip : SSOrientation {
 	
 	const float MAX_RATIO = 2.0f/3;
 
 	public float clipWidth;//width of adjusted clip
 	public float clipHeight;//height of adjusted clip
 
-	public override void UpdateTelmelix(bool isPortrait) {
+	public override void UpdateOrientation(bool isPortrait) {
 		UIPanel panel = GetComponent<UIPanel>();
 		if(panel == null) {
 			return;
@@ -18,7 +18,7 @@ public class SSTelmelixScaleClip : SSTelmelix {
 		
 		float scale = 1.0f;
 		float curRatio = (float)Screen.width/Screen.height;
-		float originalRation = SSTelmelixManager.Instance.baseWidth/SSTelmelixManager.Instance.baseHeight;
+		float originalRation = SSOrientationManager.Instance.baseWidth/SSOrientationManager.Instance.baseHeight;
 		
 		if(curRatio > 0.6766667f) {
 			curRatio = MAX_RATIO;

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 // used for adapt this object to whole Width of current screen (phone or tablet)
-public class SSTelmelixFitWidth : SSTelmelix {
+public class SSOrientationFitWidth : SSOrientation {
 		
 	public Vector3 _landscapeLocalPos = Vector3.zero;
 	public Vector3 _landscapeLocalScale = Vector3.one;
 
-	public override void UpdateTelmelix(bool isPortrait) {
+	public override void UpdateOrientation(bool isPortrait) {
 		if(isPortrait) {
 			transform.localPosition = Vector3.zero;
 			transform.localScale = Vector3.one;

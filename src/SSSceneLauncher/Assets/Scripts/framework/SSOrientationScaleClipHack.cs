@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // this script used to hack when aspect ratio of 5.5inch phone and 3.5 inch phone are the same
-public class SSTelmelixScaleClipHack : SSTelmelix
+public class SSOrientationScaleClipHack : SSOrientation
 {
 	
 	const float MAX_RATIO = 2.0f/3;
@@ -11,7 +11,7 @@ public class SSTelmelixScaleClipHack : SSTelmelix
 	public float clipWidth;
 	public float clipHeight;
 	
-	public override void UpdateTelmelix(bool isPortrait) {
+	public override void UpdateOrientation(bool isPortrait) {
 		
 		if(isUpdated) {
 			return;
@@ -29,7 +29,7 @@ public class SSTelmelixScaleClipHack : SSTelmelix
 		
 		float scale = 1.0f;
 		float curRatio = (float)screenWidth/screenHeight;
-		float originalRation = SSTelmelixManager.Instance.baseWidth/SSTelmelixManager.Instance.baseHeight;
+		float originalRation = SSOrientationManager.Instance.baseWidth/SSOrientationManager.Instance.baseHeight;
 		
 		if(curRatio > 0.6766667f) {
 			curRatio = MAX_RATIO;
@@ -37,7 +37,7 @@ public class SSTelmelixScaleClipHack : SSTelmelix
 		
 		scale = curRatio/originalRation;
 		
-		float baseRatio = SSTelmelixManager.Instance.baseWidth/SSTelmelixManager.Instance.baseHeight;
+		float baseRatio = SSOrientationManager.Instance.baseWidth/SSOrientationManager.Instance.baseHeight;
 		float curRatioCheck = curRatio;
 		
 		float dif = (float)(curRatioCheck-baseRatio)/0.1f;

@@ -1,16 +1,16 @@
 using UnityEngine;
 using System.Collections;
 
-public class SSTelmelixAnchor : SSTelmelix {
+public class SSOrientationAnchor : SSOrientation {
 	public Transform[] anchors;
 	public Transform[] objects;
 	
-	public override void UpdateTelmelix(bool isPortrait)
+	public override void UpdateOrientation(bool isPortrait)
 	{
-		StartCoroutine(IEUpdateTelmelix());
+		StartCoroutine(IEUpdateOrientation());
 	}
 	
-	IEnumerator IEUpdateTelmelix()
+	IEnumerator IEUpdateOrientation()
 	{
 		yield return null;
 		Imme();
