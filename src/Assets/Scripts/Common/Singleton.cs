@@ -21,7 +21,7 @@ public class Singleton<T> : MonoBehaviour where T:MonoBehaviour
 				if(instance == null)
 				{
 					GameObject obj = new GameObject(typeof(T).Name);
-					instance = (T)obj.AddComponent<T>();
+					instance = obj.AddComponent<T>();
 					DontDestroyOnLoad(obj);
 				}
 				if(instance != null)

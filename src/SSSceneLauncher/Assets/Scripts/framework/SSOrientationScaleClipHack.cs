@@ -40,7 +40,7 @@ public class SSOrientationScaleClipHack : SSOrientation
 		float baseRatio = SSOrientationManager.Instance.baseWidth/SSOrientationManager.Instance.baseHeight;
 		float curRatioCheck = curRatio;
 		
-		float dif = (float)(curRatioCheck-baseRatio)/0.1f;
+		float dif = (curRatioCheck-baseRatio)/0.1f;
 		
 		float yofs = -20 * dif;
 		float yofs2 = 70 * dif;

@@ -40,12 +40,12 @@ public class SSPanelPosition : SSPanel {
 			y = -(SSOrientationManager.Instance.baseHeight + 1);
 			break;
 		case MoveDirection.LEFT_TO_RIGHT:
-			aspect = (float)(Screen.width * SSOrientationManager.Instance.baseHeight) / (float)(Screen.height * SSOrientationManager.Instance.baseWidth);
+			aspect = (Screen.width * SSOrientationManager.Instance.baseHeight) / (Screen.height * SSOrientationManager.Instance.baseWidth);
 			x = -(SSOrientationManager.Instance.baseWidth + 1) * aspect;
 			y = 0;
 			break;
 		case MoveDirection.RIGHT_TO_LEFT:
-			aspect = (float)(Screen.width * SSOrientationManager.Instance.baseHeight) / (float)(Screen.height * SSOrientationManager.Instance.baseWidth);
+			aspect = (Screen.width * SSOrientationManager.Instance.baseHeight) / (Screen.height * SSOrientationManager.Instance.baseWidth);
 			x = (SSOrientationManager.Instance.baseWidth + 1) * aspect;
 			y = 0;
 			break;
