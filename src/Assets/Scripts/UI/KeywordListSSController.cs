@@ -31,8 +31,7 @@ public class KeywordListSSController : SSController
             }
             else
             {
-                int num = 15;
-                label.Text = (newIndex + 1).ToString() + ". " + new string('*', num);
+                label.Text = (newIndex + 1).ToString() + ". " + new string('*', 15);
             }
             newIndex++;
         }
