@@ -67,11 +67,11 @@ public class NomalFieldViewer : MonoBehaviour
 
     public void SetWorkerView(int fieldId)
     {
-        int worldId = fieldId;
-        DWorker worker = DWorkerTable.GetWorker(worldId);
+        int workerId = fieldId;
+        DWorker worker = DWorkerTable.GetWorker(workerId);
         workerName.text = worker.name;
-        DLevelWorker currentLevel = DataLogic.GetCurrentLevelWoker(worldId);
-        int maxLevel = DLevelWorkerTable.MaxLevel(worldId);
+        DLevelWorker currentLevel = DataLogic.GetCurrentLevelWoker(workerId);
+        int maxLevel = DLevelWorkerTable.MaxLevel(workerId);
         maxLevel = Mathf.Min(5, maxLevel);
         for (int i = 0; i < maxLevel; i++)
         {
@@ -79,9 +79,9 @@ public class NomalFieldViewer : MonoBehaviour
             workerLevels[i].spriteName = spriteName;
         }
 
-        workerSprite.spriteName = "worker_" + worldId;
+        workerSprite.spriteName = "worker_" + workerId;
         workerSprite.MakePixelPerfect();
-        DLevelWorker nextLevel = DLevelWorkerTable.GetLevelWorker(worldId, currentLevel.level + 1);
+        DLevelWorker nextLevel = DLevelWorkerTable.GetLevelWorker(workerId, currentLevel.level + 1);
         if (nextLevel != null)
         {               
             workerDescription.Text = nextLevel.description;
