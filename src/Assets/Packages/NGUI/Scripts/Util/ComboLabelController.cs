@@ -23,10 +23,10 @@ public class ComboLabelController : MonoBehaviour
             else
             {
                 combo2Obj.SetActive(true);
-                int tenx = _number / 10;
-                int xxx = _number % 10;
-                combo1Sprite.spriteName = PREFIX + xxx.ToString();
-                combo2Sprite.spriteName = PREFIX + tenx.ToString();
+                int tens = _number / 10;
+                int ones = _number % 10;
+                combo1Sprite.spriteName = PREFIX + ones.ToString();
+                combo2Sprite.spriteName = PREFIX + tens.ToString();
             }
         }
     }

@@ -29,26 +29,26 @@ public class HomeRunPointLabelController : MonoBehaviour
                 labelObjs[1].SetActive(false);
                 labelObjs[0].transform.localPosition = labelObjPos[1];
 
-                int tenx = _number / 10;
-                int xxx = _number % 10;
+                int tens = _number / 10;
+                int ones = _number % 10;
 
-                numberSprites[1].spriteName = tenx.ToString();
-                numberSprites[2].spriteName = xxx.ToString();
+                numberSprites[1].spriteName = tens.ToString();
+                numberSprites[2].spriteName = ones.ToString();
             }
             else
             {
                 labelObjs[1].SetActive(true);
                 labelObjs[0].transform.localPosition = labelObjPos[0];
 
-                int hhh = _number / 100;
+                int hundreds = _number / 100;
                 int rest = _number % 100;
-                int tenx = rest / 10;
-                int xxx = rest % 10;
+                int tens = rest / 10;
+                int ones = rest % 10;
 
-                numberSprites[0].spriteName = hhh.ToString();
+                numberSprites[0].spriteName = hundreds.ToString();
                 numberSprites[0].MakePixelPerfect();
-                numberSprites[1].spriteName = tenx.ToString();
-                numberSprites[2].spriteName = xxx.ToString();                
+                numberSprites[1].spriteName = tens.ToString();
+                numberSprites[2].spriteName = ones.ToString();                
             }
             numberSprites[1].MakePixelPerfect();
             numberSprites[2].MakePixelPerfect();
