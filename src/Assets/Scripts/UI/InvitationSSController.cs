@@ -93,7 +93,7 @@ public class InvitationSSController : SSShareController
             if (SystemManager.Instance.LastStatus)
             {
                 BonusData bonusData = SystemManager.Instance.InviteBonus;
-                if (bonusData.itemId == 1001)
+                if (bonusData.itemId == Global.TICKET_CODE)
                 {
                     DataLogic.AddTicket(bonusData.quantity);
                 }

@@ -74,7 +74,7 @@ public class KeywordSSController : SSShareController
                 bool isFood = false;
 				bool isCanGetBonus = false;
 
-                if (kw.itemId == 1001)
+                if (kw.itemId == Global.TICKET_CODE)
                 {
 					isCanGetBonus = true;
 					DataLogic.AddTicket(kw.quantity);

@@ -79,7 +79,7 @@ public class GamePopup : MonoBehaviour
 
     public static void ShowBonusInputInvite(int ticketQuantity)
     {
-        ShowBonus(1001, ticketQuantity, "title_input");
+        ShowBonus(Global.TICKET_CODE, ticketQuantity, "title_input");
     }
 
     public static void ShowBonusInvite(int peopleCount, int ticketQuantity)

@@ -55,7 +55,7 @@ public class PopupBonusController : PopupController
 				m_Content.text	= bonusData.popupContent;
 				
 			}
-			else if(bonusData.bonusId == 1001)//インセントチケット
+			else if(bonusData.bonusId == Global.TICKET_CODE)//インセントチケット
 			{
 				bonusImage.SetSprite("icon_ticket_large");
 				string p		= Localization.instance.Get("bonus_ticket");
