@@ -375,7 +375,7 @@ public class SSSceneTopManager : MonoBehaviour {
 			{				
 				WareHouseDrapManager.SetEnable(false);
 			}
-			if(_currentLevel == 0 && Global.IsDebug && Global.IsDebug){
+			if(_currentLevel == 0 && Global.IsDebug){
 				Debug.Log("SSSceneTopManager: Lock Touch");
 			}
 		}
