@@ -97,8 +97,7 @@ public class DataLogic
         int money = food.price_sell_gold * quantity;
         price = food.price_sell_gold;
 
-        int addResult = userData.AddPoint(money);
-        return addResult;
+        return userData.AddPoint(money);
     }
 
     #endregion
@@ -246,8 +245,7 @@ public class DataLogic
 
     public static int DebugAddFood(int foodId, int quantity)
     {
-        int result = userData.AddFood(foodId, quantity);
-        return result;
+        return userData.AddFood(foodId, quantity);
     }
     #endregion
 
@@ -891,8 +889,7 @@ public class DataLogic
 
     public static int AddPointStaf(int addPoint)
     {
-        int result = userData.AddPointStaf(addPoint);
-        return result;
+        return userData.AddPointStaf(addPoint);
     }
     public static void SetPointStaf(int point)
     {
@@ -1040,9 +1037,7 @@ public class DataLogic
         int totalFood = DFoodTable.Count();
 
         float percent = (float)collectedFoodNumber / (float)totalFood * 100f;
-        int percent_result = Mathf.FloorToInt(percent);
-
-        return percent_result;
+        return Mathf.FloorToInt(percent);
     }
 
     public static int ProcessorCollectedProgress()
@@ -1051,9 +1046,7 @@ public class DataLogic
         int total = DProcessorTable.Count();
 
         float percent = (float)collected / (float)total * 100f;
-        int percent_result = Mathf.FloorToInt(percent);
-
-        return percent_result;
+        return Mathf.FloorToInt(percent);
     }
 
     public static int WorkerCollectedProgress()
@@ -1071,9 +1064,7 @@ public class DataLogic
         int total = allWorkers.Count;
 
         float percent = (float)unlockedWorkerCounter / (float)total * 100f;
-        int percent_result = Mathf.FloorToInt(percent);
-
-        return percent_result;
+        return Mathf.FloorToInt(percent);
     }
 
 
@@ -1191,8 +1182,7 @@ public class DataLogic
 
     public static bool IsUnlockWallpaperBefore(Global.NoteTab type)
     {
-        bool result = userData.IsUnlockWallpaperBefore(type);
-        return result;
+        return userData.IsUnlockWallpaperBefore(type);
     }
 
     public static void SetUnlockWallpaper(Global.NoteTab type, bool isUnlock)

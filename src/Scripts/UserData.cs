@@ -377,15 +377,13 @@ public class UserData
     public DLevelProcessor GetNextLevelProcessor(int id)
     {
         int currentLevel = this.GetLevelProcessor(id);
-        DLevelProcessor levelProcessor = DLevelProcessorTable.GetLevelProcessor(id, currentLevel + 1);
-        return levelProcessor;
+        return DLevelProcessorTable.GetLevelProcessor(id, currentLevel + 1);
     }
 
     public DLevelProcessor GetCurrentLevelProcessor(int id)
     {
         int currentLevel = this.GetLevelProcessor(id);
-        DLevelProcessor levelProcessor = DLevelProcessorTable.GetLevelProcessor(id, currentLevel);
-        return levelProcessor;
+        return DLevelProcessorTable.GetLevelProcessor(id, currentLevel);
     }
 
     public bool IsLevelMaxProcessor(int id)

@@ -178,8 +178,7 @@ public class CacheManager : MonoBehaviour
 			name = workerNames[id - 1];
 		}
 		var go = GetInstanceObject(name);
-		Animation anim = go.GetComponent<Animation>();
-		return anim;
+		return go.GetComponent<Animation>();
 	}
 
 	public Animation GetBigWorker(int id)
@@ -189,8 +188,7 @@ public class CacheManager : MonoBehaviour
 			name = bigWorkerNames[id - 1];
 		}
 		var go = GetInstanceObject(name);
-		Animation anim = go.GetComponent<Animation> ();
-		return anim;
+		return go.GetComponent<Animation> ();
 	}
 
 	public void DestroyHard (GameObject go, float secondDelay = 0)

@@ -293,8 +293,7 @@ public class TweenSimple : MonoBehaviour
 		}
 
 		float temp = curTime01 * a;
-		float result = (-((temp - 2f) * (temp - 2f)) + a * a) / c;
-		return result;
+		return (-((temp - 2f) * (temp - 2f)) + a * a) / c;
 	}
 
 	float InOutQuadSampling (float curTime01)

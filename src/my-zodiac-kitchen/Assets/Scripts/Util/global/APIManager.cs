@@ -33,8 +33,7 @@ public class APIManager : MonoBehaviour {
 	}
 	public static string ApiHostUrl {
 		get {
-			string url = PROTOCOL+ HOST;
-			return url;
+			return PROTOCOL+ HOST;
 		}
 	}
 
@@ -239,13 +238,11 @@ public class APIManager : MonoBehaviour {
 	}
 
 	private static string FormatUrl(string path) {
-		string url = ApiHostUrl + path + "." + DEFAUT_FORMAT;
-		return url;
+		return ApiHostUrl + path + "." + DEFAUT_FORMAT;
 	}
 
 	private static string FormatUrlImage(string path) {
-		string url = ApiHostUrl + path ;
-		return url;
+		return ApiHostUrl + path ;
 	}
 
 	/// <summary>
