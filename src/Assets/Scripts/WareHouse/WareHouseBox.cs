@@ -43,7 +43,7 @@ public class WareHouseBox : MonoBehaviour
 		
 		foodImageResizer.SetSprite("f" + foodId);
 		Vector2 size;
-		if(foodId == 5)
+		if(foodId == DFood.FOOD_ID_MILK)
 			size = new Vector2(95, 66);
 		else
 			size = new Vector2(80, 60);
