@@ -138,7 +138,7 @@ public class DataLogic
         }
 
         int totalNumberBox = 0;
-        int FOOD_PER_BOX = 50;
+        int FOOD_PER_BOX = Global.WAREHOUSE_MAX_FOOD_IN_BOX;
         for (int i = 0; i < curFoods.Count; ++i)
         {
             int quantityOfFood = curQuantitys[i];

@@ -69,7 +69,7 @@ public class WareHouseController : SSController
 	public static List<WareHouseBoxInfo> CaculateBoxToGetFood()
 	{
 		List<WareHouseBoxInfo> boxs = new List<WareHouseBoxInfo>();
-		int numberOfBox = 50;
+		int numberOfBox = Global.WAREHOUSE_MAX_FOOD_IN_BOX;
 		List<int> foodIds = GetSortedCurrentFoods();
 		
 		for(int j = 0; j < foodIds.Count; j++)

@@ -61,7 +61,7 @@ public class NotePageContent : PageContent {
 			stickers [i].SetActive (true);
 		}
 
-		for (int i = foods.Count; i < 6; i++) {
+		for (int i = foods.Count; i < Global.NOTE_MAX_FOOD_IN_PAGE; i++) {
 			stickers [i].SetActive (false);
 		}
 	}

@@ -76,15 +76,15 @@ public class TruckContainer : TouchableObject
         var haveMeat3 = false;
         foreach (var info in foodContainer)
         {
-            if (info.foodId == 1)
+            if (info.foodId == DFood.FOOD_ID_CHICKEN)
             {
                 haveMeat1 = true;
             }
-            else if (info.foodId == 2)
+            else if (info.foodId == DFood.FOOD_ID_PIG)
             {
                 haveMeat2 = true;
             }
-            else if (info.foodId == 3)
+            else if (info.foodId == DFood.FOOD_ID_BEEF)
             {
                 haveMeat3 = true;
             }

@@ -30,7 +30,7 @@ public class TruckWaitReturnFoodState : TruckWaitState
         foreach (var agri in temp)
         {
             CreateAndFly(agri.foodId, agri.fieldId);
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(Global.RETURN_FOOD_DELAY);
         }
         TruckController.Instance.SetFinishCurrentAndNextState();
     }
