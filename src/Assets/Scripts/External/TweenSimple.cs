@@ -50,25 +50,25 @@ public class TweenSimple : MonoBehaviour
 	public static TweenSimple BeginByTime (GameObject obj, Vector3 targetPosition, float duration, EaseType easeType = EaseType.Linear, System.Action<object[]> completeAction = null, object[] completeActionParams = null, CurveType curveType = CurveType.BezierCurve,
 	                                       LoopType loopType = LoopType.None, bool isLocal = true, bool igroneDeltaTime = false)
 	{
-		TweenSimple TweenSimple = obj.GetComponent <TweenSimple> ();
-		if (TweenSimple == null) {
-			TweenSimple = obj.AddComponent <TweenSimple> ();
+		TweenSimple tween = obj.GetComponent <TweenSimple> ();
+		if (tween == null) {
+			tween = obj.AddComponent <TweenSimple> ();
 		}
 
-		TweenSimple.Active (obj, targetPosition, duration, easeType, completeAction, completeActionParams, curveType, loopType, isLocal, igroneDeltaTime);
+		tween.Active (obj, targetPosition, duration, easeType, completeAction, completeActionParams, curveType, loopType, isLocal, igroneDeltaTime);
 
-		return TweenSimple;
+		return tween;
 	}
 
 	public static TweenSimple BeginBySpeed (GameObject obj, Vector3 targetPosition, float speed, EaseType easeType = EaseType.Linear, System.Action<object[]> completeAction = null, object[] completeActionParam = null, CurveType curveType = CurveType.BezierCurve,
 	                                        LoopType loopType = LoopType.None, bool isLocal = true, bool igroneDeltaTime = false)
 	{
 		// To/From座標を時間に変換して、TweenSimpleを生成する。
-		TweenSimple TweenSimple = obj.GetComponent <TweenSimple> ();
-		if (TweenSimple == null) {
-			TweenSimple = obj.AddComponent <TweenSimple> ();
+		TweenSimple tween = obj.GetComponent <TweenSimple> ();
+		if (tween == null) {
+			tween = obj.AddComponent <TweenSimple> ();
 		}
-		TweenSimple._isZBasedByY = false;
+		tween._isZBasedByY = false;
 
 		// objから目的座標までの距離を算出する
 		Vector3 vec = Vector3.zero;
@@ -80,19 +80,19 @@ public class TweenSimple : MonoBehaviour
 
 		float duration = vec.magnitude / speed;
 
-		TweenSimple.Active (obj, targetPosition, duration, easeType, completeAction, completeActionParam, curveType, loopType, isLocal, igroneDeltaTime);
+		tween.Active (obj, targetPosition, duration, easeType, completeAction, completeActionParam, curveType, loopType, isLocal, igroneDeltaTime);
 
-		return TweenSimple;
+		return tween;
 	}
 
 	public static TweenSimple BeginBySpeedZBasedY (GameObject obj, Vector3 targetPosition, float speed, EaseType easeType = EaseType.Linear, System.Action<object[]> completeAction = null, object[] completeActionParam = null, CurveType curveType = CurveType.BezierCurve,
 	                                               LoopType loopType = LoopType.None, bool isLocal = true, bool igroneDeltaTime = false)
 	{
-		TweenSimple TweenSimple = BeginBySpeed (obj, targetPosition, speed, easeType, completeAction, completeActionParam, curveType, loopType, isLocal, igroneDeltaTime);
-		TweenSimple._isZBasedByY = true;
-		TweenSimple._originalScale = TweenSimple.gameObject.transform.localScale;
+		TweenSimple tween = BeginBySpeed (obj, targetPosition, speed, easeType, completeAction, completeActionParam, curveType, loopType, isLocal, igroneDeltaTime);
+		tween._isZBasedByY = true;
+		tween._originalScale = tween.gameObject.transform.localScale;
 
-		return TweenSimple;
+		return tween;
 	}
 
 	public static void Stop (Transform trans)
@@ -102,26 +102,26 @@ public class TweenSimple : MonoBehaviour
 
 	public static void Stop (GameObject obj)
 	{
-		TweenSimple TweenSimple = obj.GetComponent <TweenSimple> ();
+		TweenSimple tween = obj.GetComponent <TweenSimple> ();
 		// TweenSimpleが入ってないものに対して呼んでも問題ないように
-		if (TweenSimple != null) {
-			TweenSimple.Stop ();
+		if (tween != null) {
+			tween.Stop ();
 		}
 	}
 
 	public static void Pause (GameObject obj)
 	{
-		TweenSimple TweenSimple = obj.GetComponent <TweenSimple> ();
-		if (TweenSimple != null) {
-			TweenSimple.SetPause (true);
+		TweenSimple tween = obj.GetComponent <TweenSimple> ();
+		if (tween != null) {
+			tween.SetPause (true);
 		}
 	}
 
 	public static void Resume (GameObject obj)
 	{
-		TweenSimple TweenSimple = obj.GetComponent <TweenSimple> ();
-		if (TweenSimple != null) {
-			TweenSimple.SetPause (false);
+		TweenSimple tween = obj.GetComponent <TweenSimple> ();
+		if (tween != null) {
+			tween.SetPause (false);
 		}
 	}
 
