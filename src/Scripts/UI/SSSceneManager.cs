@@ -226,14 +226,14 @@ public class SSSceneManager : MonoBehaviour
 		_sceneLevel0Dict.Add (sceneName, _currentSceneLevel0);
 
 		// Set camera panel for UIAnchor control in scene
-		UIAnchor[] ss = _currentSceneLevel0.GetComponentsInChildren<UIAnchor>();
+		UIAnchor[] anchors = _currentSceneLevel0.GetComponentsInChildren<UIAnchor>();
 
-		for(int i = 0; i < ss.Length; i++) {
+		for(int i = 0; i < anchors.Length; i++) {
 			float ratio = (float) Screen.width / (float) Screen.height;
 			if( ratio < 0.67f ) {
-				ss[i].uiCamera = _cameraPanel;
+				anchors[i].uiCamera = _cameraPanel;
 			} else {
-				ss[i].enabled = false;
+				anchors[i].enabled = false;
 			}
 		}
 
@@ -264,8 +264,8 @@ public class SSSceneManager : MonoBehaviour
 	public Coroutine ShowPopup(string sceneName, GameObject eventReceiver, object data = null) {
 		if( _isShowing || IsSceneShowing(sceneName)) {
 			// An other module is showing, puts this function to queue and show it later
-			SSPopupData data1 = new SSPopupData(sceneName, eventReceiver, data);
-			popupsWaiting.Add(data1);
+			SSPopupData waitingPopup = new SSPopupData(sceneName, eventReceiver, data);
+			popupsWaiting.Add(waitingPopup);
 			return null;
 		}
 		_isShowing = true;
@@ -454,14 +454,14 @@ public class SSSceneManager : MonoBehaviour
 
 	private void AddPanelToCurrentLevel() {
 		// Set camera panel for UIAnchor control in scene
-		UIAnchor[] ss = _currentPanel.GetComponentsInChildren<UIAnchor>();
+		UIAnchor[] anchors = _currentPanel.GetComponentsInChildren<UIAnchor>();
 
-		for(int i = 0; i < ss.Length; i++) {
+		for(int i = 0; i < anchors.Length; i++) {
 			float ratio = (float) Screen.width / (float) Screen.height;
 			if( ratio < 0.67f ) {
-				ss[i].uiCamera = _cameraPanel;
+				anchors[i].uiCamera = _cameraPanel;
 			} else {
-				ss[i].enabled = false;
+				anchors[i].enabled = false;
 			}
 		}
 

@@ -170,8 +170,8 @@ public class SSSceneTopManager : MonoBehaviour {
 	}
 	
 	void AddSceneLevel0(string sceneName){
-		GameObject gameObject = GameObject.Find(sceneName);
-		SSPanel panel = gameObject.GetComponentInChildren<SSPanel>();
+		GameObject sceneObject = GameObject.Find(sceneName);
+		SSPanel panel = sceneObject.GetComponentInChildren<SSPanel>();
 		
 		_currentSceneLevel0 = panel;
 		
@@ -196,8 +196,8 @@ public class SSSceneTopManager : MonoBehaviour {
 			TransUtil.ResetTransform(temp.root3d, _root3d);
 		}
 		
-		gameObject.transform.parent = _trashCan;
-		gameObject.SetActive(false);
+		sceneObject.transform.parent = _trashCan;
+		sceneObject.SetActive(false);
 	}
 	
 	public Coroutine HidePopup(bool immediate = false) {
@@ -320,16 +320,16 @@ public class SSSceneTopManager : MonoBehaviour {
 	}
 	
 	void AddPanels(string sceneName, GameObject eventReceiver){
-		GameObject gameObject = GameObject.Find(sceneName);
-		SSPanel panel = gameObject.GetComponentInChildren<SSPanel>();
+		GameObject sceneObject = GameObject.Find(sceneName);
+		SSPanel panel = sceneObject.GetComponentInChildren<SSPanel>();
 		_currentPanel = panel;
 		
 		_sceneDict.Add(sceneName, _currentPanel);
 		
 		AddPanelToCurrentLevel();
 		
-		gameObject.transform.parent = _trashCan;
-		gameObject.SetActive(false);
+		sceneObject.transform.parent = _trashCan;
+		sceneObject.SetActive(false);
 	}
 	
 	void AddPanelToCurrentLevel()
@@ -356,8 +356,8 @@ public class SSSceneTopManager : MonoBehaviour {
 		
 		if(!isTransparent)
 		{
-			GameObject gameObject = _shield[level].GetComponentInChildren<UISprite>().gameObject;
-			TweenAlpha2.Begin( gameObject , TIME_SHIELD_VISIABLE,0f, MASK_ALPHA);
+			GameObject shieldObject = _shield[level].GetComponentInChildren<UISprite>().gameObject;
+			TweenAlpha2.Begin( shieldObject , TIME_SHIELD_VISIABLE,0f, MASK_ALPHA);
 		}
 		else{
 			_shield[level].GetComponentInChildren<UISprite>().alpha = 0;		
@@ -411,8 +411,8 @@ public class SSSceneTopManager : MonoBehaviour {
 	}
 	
 	void HideShieldTween(float time){
-		GameObject gameObject = _shield[_currentLevel].GetComponentInChildren<UISprite>().gameObject;
-		TweenAlpha2.Begin( gameObject , time, MASK_ALPHA, 0f);
+		GameObject shieldObject = _shield[_currentLevel].GetComponentInChildren<UISprite>().gameObject;
+		TweenAlpha2.Begin( shieldObject , time, MASK_ALPHA, 0f);
 	}
 	
 	SSPanel PopStack() {
