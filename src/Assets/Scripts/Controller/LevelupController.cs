@@ -291,8 +291,8 @@ public class LevelupController : SSController
 		if (!DataLogic.HasItem(id)) {
 			ShowConfirmItem(id, personName, BuySpecialItem);
 		} else {
-			string notificationWorkaday = Localization.instance.Get("already_has_item");
-			SSPopup.ShowPopup(notificationWorkaday);
+			string message = Localization.instance.Get("already_has_item");
+			SSPopup.ShowPopup(message);
 		}
 	}
 
@@ -301,8 +301,8 @@ public class LevelupController : SSController
 		if (!DataLogic.HasItem(id)) {
 			ShowConfirmItemForever(id, personName, BuySpecialItemForever);
 		} else {
-			string notificationWorkaday = Localization.instance.Get("already_has_item");
-			SSPopup.ShowPopup(notificationWorkaday);
+			string message = Localization.instance.Get("already_has_item");
+			SSPopup.ShowPopup(message);
 		}
 	}
 
@@ -324,8 +324,8 @@ public class LevelupController : SSController
                 int progress = DataLogic.WorkerCollectedProgress();
                 if (DataLogic.BuyItem(id)) {
 					SoundManager.Instance.SE ("se6");
-					string notificationWorkaday = Localization.instance.Get("levelup_effect_havest");
-					SSPopup.ShowPopup(notificationWorkaday);
+					string message = Localization.instance.Get("levelup_effect_havest");
+					SSPopup.ShowPopup(message);
 					logicCtrl.OnBuySpecialItem (id);
 				    if (progress < 100 && DataLogic.WorkerCollectedProgress() == 100)
 				    {
@@ -337,8 +337,8 @@ public class LevelupController : SSController
                     GoogleAnalytics.SendEvent("Farm", evtName, string.Empty, 0);
                 }
 			} else {
-				string notificationWorkaday = Localization.instance.Get("already_has_item");
-				SSPopup.ShowPopup(notificationWorkaday);
+				string message = Localization.instance.Get("already_has_item");
+				SSPopup.ShowPopup(message);
 			}
 		} else {
 			DItemShop item = DItemShopTable.GetItemShop(id);
@@ -385,8 +385,8 @@ public class LevelupController : SSController
                         SetMax(pageItem, DataLogic.HasItem(10));
                     }
 
-					string notificationWorkaday = Localization.instance.Get("levelup_effect_havest_forever");
-					SSPopup.ShowPopup(notificationWorkaday);
+					string message = Localization.instance.Get("levelup_effect_havest_forever");
+					SSPopup.ShowPopup(message);
 					logicCtrl.OnBuySpecialItem (id);
 				    if (progress < 100 && DataLogic.WorkerCollectedProgress() == 100)
 				    {
@@ -405,12 +405,12 @@ public class LevelupController : SSController
 		}
 	}
 
-    void SetMax(Transform t, bool b)
+    void SetMax(Transform t, bool isMax)
     {
         Transform button = t.FindChild("Buttons");
         Transform max = t.FindChild("Max");
-        button.gameObject.SetActive(!b);
-        max.gameObject.SetActive(b);
+        button.gameObject.SetActive(!isMax);
+        max.gameObject.SetActive(isMax);
     }
     #endregion
 }

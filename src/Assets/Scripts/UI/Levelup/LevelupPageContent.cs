@@ -35,11 +35,11 @@ public class LevelupPageContent : PageContent
         TransUtil.ResetTransform(pageItem, container);
     }
 
-    void SetMax(Transform t, bool b)
+    void SetMax(Transform t, bool isMax)
     {
         Transform button = t.FindChild("Buttons");
         Transform max = t.FindChild("Max");
-        button.gameObject.SetActive(!b);
-        max.gameObject.SetActive(b);
+        button.gameObject.SetActive(!isMax);
+        max.gameObject.SetActive(isMax);
     }
 }
