@@ -127,9 +127,9 @@ public class BallMovingAnimation : MonoBehaviour
         List<Vector3[]> paths = new List<Vector3[]>();
         Vector3 objectPos = startObject.transform.position;
         var tempTarget = targetPos * 0.001760563f;
-        var oj_zero = new Vector3(objectPos.x, objectPos.y, objectPos.z);
-        var oj_one = new Vector3(tempTarget.x, tempTarget.y, tempTarget.z);
-        paths.Add(PathBetweenPostions(oj_zero, oj_one));
+        var startPos = new Vector3(objectPos.x, objectPos.y, objectPos.z);
+        var endPos = new Vector3(tempTarget.x, tempTarget.y, tempTarget.z);
+        paths.Add(PathBetweenPostions(startPos, endPos));
         return paths;
     }
 

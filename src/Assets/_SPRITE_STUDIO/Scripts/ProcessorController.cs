@@ -410,7 +410,7 @@ public class ProcessorController : SSController
 		this.pageManager.ReloadAll();
     }
 
-    public void ReportCompleted(int footId)
+    public void ReportCompleted(int foodId)
     {
         SoundManager.Instance.SE("se10");
     }

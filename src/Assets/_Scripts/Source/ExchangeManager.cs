@@ -131,8 +131,8 @@ public class ExchangeManager : MonoBehaviour {
             return false;
         }
 
-        TimeSpan ret = DateTime.Now.Subtract (lastExchange.startTime);
-        if (ret.TotalMinutes <= lastExchange.limit_time) {
+        TimeSpan elapsed = DateTime.Now.Subtract (lastExchange.startTime);
+        if (elapsed.TotalMinutes <= lastExchange.limit_time) {
             return true;
         }
 
