@@ -101,8 +101,8 @@ public class OpeningSSController : SSController {
     private Rect GetPointRect()
     {
 	    float scale = 1;
-	    bool isTabletSoS = Screen.height > 480;
-	    if(isTabletSoS)
+	    bool isTablet = Screen.height > 480;
+	    if(isTablet)
         {
             scale = 2;	
 	    }

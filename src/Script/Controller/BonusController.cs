@@ -84,8 +84,8 @@ public class BonusController : MonoBehaviour, ITouch
 				break;
 			default:
 			{
-				int itemId = DataLogic.AddFood(bonus.item_id, bonus.quantity);
-				if (itemId == -1)
+				int addResult = DataLogic.AddFood(bonus.item_id, bonus.quantity);
+				if (addResult == -1)
 				{
 					isReceived = false;
 					GamePopup.ShowFullWareHouse();

@@ -27,9 +27,9 @@ public class TruckGoBringMaterialOutState : TruckRunState
         {
             Truck.animeObjChild.animation.Play("Drive");
         }
-        var vector = Truck.tran.localPosition;
-        vector.x = -1350;
-        TweenSimple.BeginBySpeed(Truck.gameObject, vector, 450f, TweenSimple.EaseType.Linear, OnRunFinish);
+        var targetPosition = Truck.tran.localPosition;
+        targetPosition.x = -1350;
+        TweenSimple.BeginBySpeed(Truck.gameObject, targetPosition, 450f, TweenSimple.EaseType.Linear, OnRunFinish);
 
         yield return new WaitForSeconds(2f);
         isRunningBalloon = true;

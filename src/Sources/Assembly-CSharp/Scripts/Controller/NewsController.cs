@@ -96,8 +96,8 @@ public class NewsController : MonoBehaviour, ITouch
 
     void ShowNews()
     {
-        DAdCar dad = RandomNews();
-        if (dad != null)
+        DAdCar adCar = RandomNews();
+        if (adCar != null)
         {
             if (newsContainer == null)
             {
@@ -117,7 +117,7 @@ public class NewsController : MonoBehaviour, ITouch
             }
 
             isRuning = true;
-            newsContainer.GoIn(dad, GoInComplettedAction);
+            newsContainer.GoIn(adCar, GoInComplettedAction);
         }
         else
         {

@@ -94,9 +94,9 @@ public class CloudController : MonoBehaviour
 
         flyingCloud.Add(go);
         float duration = Random.Range(minDuration, maxDuration);
-        TweenPosition position = TweenPosition.Begin(go, duration, posTarget);
-        position.eventReceiver = this.gameObject;
-        position.callWhenFinished = "FlyFinish";
+        TweenPosition tween = TweenPosition.Begin(go, duration, posTarget);
+        tween.eventReceiver = this.gameObject;
+        tween.callWhenFinished = "FlyFinish";
     }
 
     void CreateInsideCloud() {
@@ -121,9 +121,9 @@ public class CloudController : MonoBehaviour
 
         flyingCloud.Add(go);
         float duration = Random.Range(minDuration, maxDuration);
-        TweenPosition position = TweenPosition.Begin(go, duration, posTarget);
-        position.eventReceiver = this.gameObject;
-        position.callWhenFinished = "FlyFinish";
+        TweenPosition tween = TweenPosition.Begin(go, duration, posTarget);
+        tween.eventReceiver = this.gameObject;
+        tween.callWhenFinished = "FlyFinish";
     }
 
     void FlyFinish(object obj)
