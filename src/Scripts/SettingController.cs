@@ -167,24 +167,24 @@ public class SettingController : SSShareController
 		SSSceneManager.Instance.ShieldOff();
 	}
 	
-	protected override void twRequestSucceededEvent( object obj )
+	protected override void twRequestSucceededEvent( object result )
 	{
-		base.twRequestSucceededEvent( obj );
+		base.twRequestSucceededEvent( result );
 		SSSceneManager.Instance.ShieldOff();
 #if DEBUG_BONUS						
 		TwitterBonus();
 #endif
 	}
 	
-	protected override void twRequestFailedEvent( string er )
+	protected override void twRequestFailedEvent( string error )
 	{
-		base.twRequestFailedEvent( er );
+		base.twRequestFailedEvent( error );
 		SSSceneManager.Instance.ShieldOff();
 	}
 	
-	protected override void FBPostImgOk( string str, object obj )
+	protected override void FBPostImgOk( string error, object result )
 	{
-		base.FBPostImgOk( str, obj );
+		base.FBPostImgOk( error, result );
 		SSSceneManager.Instance.ShieldOff();
 #if DEBUG_BONUS
 		FacebookBonus();

@@ -11,13 +11,13 @@ public class BonusListData {
   }
 	public void LoadFromJson(JSONObject json)
 	{
-		ArrayList wordArray = json.list;
+		ArrayList bonusArray = json.list;
 		bonusList = new List<BonusData>();
-		foreach(JSONObject wordOb in wordArray)
+		foreach(JSONObject bonusOb in bonusArray)
 		{
-			BonusData word = new BonusData();
-			word.LoadFromJson(wordOb);
-			bonusList.Add(word);
+			BonusData bonus = new BonusData();
+			bonus.LoadFromJson(bonusOb);
+			bonusList.Add(bonus);
 		}
 	}
 

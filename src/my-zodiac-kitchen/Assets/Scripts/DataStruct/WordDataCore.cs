@@ -12,13 +12,13 @@ public class WordDataCore {
 	{
 		
 	}
-	public void LoadFromWordData(WordData kw)
+	public void LoadFromWordData(WordData word)
 	{
-        type = kw.type;
-		wordId = kw.wordId;
-		wordName = kw.wordName;
-        itemId = kw.itemId;
-        quantity = kw.quantity;
+        type = word.type;
+		wordId = word.wordId;
+		wordName = word.wordName;
+        itemId = word.itemId;
+        quantity = word.quantity;
 		
 	}
 }
