@@ -15,8 +15,8 @@ public class ProcessorProcessingInfo {
 	
 	public DateTime endTime;
 	
-	public void Start(int _footId, float _duration) {
-		footId = _footId;
+	public void Start(int _foodId, float _duration) {
+		footId = _foodId;
 		state = STATE.Progressing;
 		endTime = DateTime.Now.AddMinutes(_duration);
 	}

@@ -19,17 +19,17 @@ public class ProcessorProductInfoControl : MonoBehaviour {
 		}
 	}
 
-	public void SetContent(DFood foot) 
+	public void SetContent(DFood food) 
 	{
 		unlock = true;
 
-		productName.Text = foot.name;
-		productIcon.spriteName = "f" + foot.id.ToString();
+		productName.Text = food.name;
+		productIcon.spriteName = "f" + food.id.ToString();
 		
 		int i = 0;
-		for (; i < foot.list_process_food_id.Count; i++) {
-			int fid = foot.list_process_food_id[i];
-			int require = foot.list_process_food_quantity[i];
+		for (; i < food.list_process_food_id.Count; i++) {
+			int fid = food.list_process_food_id[i];
+			int require = food.list_process_food_quantity[i];
 			int number = DataLogic.GetFoodQuantity(fid);
 			
 			unlock = unlock && (require <= number);
@@ -41,9 +41,9 @@ public class ProcessorProductInfoControl : MonoBehaviour {
 			productComponentControls[i].Disable();
 		}
 
-		unlock = DataLogic.IsCanProcess(foot.id);
+		unlock = DataLogic.IsCanProcess(food.id);
 
-		CheckUnlock(foot.time_process);
+		CheckUnlock(food.time_process);
 	}
 	
 	private void CheckUnlock(float _timeCraft) {
