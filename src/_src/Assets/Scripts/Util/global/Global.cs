@@ -149,7 +149,7 @@ public class Global
 
     public static string ANDROID_KEY="YOUR_GOOGLE_PLAY_LICENSE_KEY";
 
-    public static List<int> FOODS_NOT_BONUS = new List<int>(){1, 2, 3, 4, 5};
+    public static List<int> FOODS_NOT_BONUS = new List<int>(){DFood.FOOD_ID_CHICKEN, DFood.FOOD_ID_PIG, DFood.FOOD_ID_BEEF, DFood.FOOD_ID_EGG, DFood.FOOD_ID_MILK};
 
     public static string previousSound = BGM_FARM;
 
