@@ -1174,13 +1174,19 @@ public class UserData
             int[] foods = new int[minigameFood.Keys.Count];
             minigameFood.Keys.CopyTo(foods, 0);
             int addFoodId = foods[0];
-            int addQuantity = Mathf.Min(minigameFood[addFoodId], 1000);
-            AddFood(addFoodId, addQuantity);
-            minigameFood[addFoodId] -= addQuantity;
-            if (minigameFood[addFoodId] <= 0) minigameFood.Remove(addFoodId);
+            AddMiniGameFoodPart(addFoodId);
 
             isUpdateBonusMinigame = true;
         }
+    }
+
+    // Kept mini-game food goes to the warehouse at most 1000 at a time.
+    private void AddMiniGameFoodPart(int addFoodId)
+    {
+        int addQuantity = Mathf.Min(minigameFood[addFoodId], 1000);
+        AddFood(addFoodId, addQuantity);
+        minigameFood[addFoodId] -= addQuantity;
+        if (minigameFood[addFoodId] <= 0) minigameFood.Remove(addFoodId);
     }
 
     private void CheckWareHouseToAddMiniGameBonus()
@@ -1191,10 +1197,7 @@ public class UserData
             int[] foods = new int[minigameFood.Keys.Count];
             minigameFood.Keys.CopyTo(foods, 0);
             int addFoodId = foods[0];
-            int addQuantity = Mathf.Min(minigameFood[addFoodId], 1000);
-            AddFood(addFoodId, addQuantity);
-            minigameFood[addFoodId] -= addQuantity;
-            if (minigameFood[addFoodId] <= 0) minigameFood.Remove(addFoodId);
+            AddMiniGameFoodPart(addFoodId);
 
             isUpdateBonusMinigame = true;
         }
